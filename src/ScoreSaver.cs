@@ -1,0 +1,79 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System.Linq;
+
+
+public class ScoreSaver : MonoBehaviour
+{
+    private List<int> scoreList = new List<int>();
+    private bool isHighscore;
+
+    public GameLogic gameLink;
+
+    public bool IsHighscore()
+    {
+        int newScore = gameLink.Score;
+
+        List<int> scoreList2 = new List<int>();
+
+        for (int i = 0; i < 5; i++)
+        {
+
+
+            if (PlayerPrefs.HasKey("score" + i))
+            {
+                scoreList2.Add(PlayerPrefs.GetInt("score" + i));
+            }
+            else
+            {
+                scoreList2.Add(0);
+            }
+        }
+
+        scoreList2 = scoreList2.OrderByDescending(p => p).ToList();
+
+        if (newScore >= scoreList2[0])
+        {
+            return true;
+        }
+
+        return false;
+    }
+
+    public bool SaveScore()
+    {
+        int newScore = gameLink.Score;
+
+        for (int i = 0; i < 5; i++)
+        {
+            if (PlayerPrefs.HasKey("score" + i))
+            {
+                scoreList.Add(PlayerPrefs.GetInt("score" + i));
+            }
+            else
+            {
+                scoreList.Add(0);
+            }
+        }
+
+        scoreList = scoreList.OrderByDescending(p => p).ToList();
+
+        if (newScore >= scoreList[0])
+        {
+            isHighscore = true;
+        }
+
+        scoreList.Add(newScore);
+
+        scoreList = scoreList.OrderByDescending(p => p).ToList();
+
+        for (int i = 0; i < 5; i++)
+        {
+            PlayerPrefs.SetInt("score" + i, scoreList[i]);
+        }
+
+        PlayerPrefs.Save();
+
+        return isHighscore;
+    }
+}
