@@ -5,7 +5,14 @@ using UnityEngine.UI;
 public enum AntRole {
 	Worker,
 	Soldier,
-	None
+	None,
+	Drone,
+	standard,
+	AIFireAnt,
+	AIHoney,
+	AIDriver,
+	AICarpenter,
+	Caregiver
 };
 /// <summary>
 /// Map controller singleton: one tile can be selected at a time, and lockDownMap blocks other tile
