@@ -15,6 +15,9 @@ public class GameHost
 {
     public const float FrameTime = 1f / 30f;
 
+    // A command is followed by a second of frames, about the time between a player's clicks.
+    public const int FramesPerCommand = 30;
+
     public SceneBuilder Scene { get; private set; }
     public bool Quit { get; private set; }
 
@@ -54,13 +57,17 @@ public class GameHost
         try
         {
             message = Run(line.Trim());
+            if (!Quit && !line.Trim().StartsWith("show") && !line.Trim().StartsWith("wait"))
+            {
+                Frames(FramesPerCommand);
+            }
         }
         catch (Exception e)
         {
             // As in Unity, a script's exception is logged and the game goes on.
             Engine.ReportException(e);
             message = null;
-            Frames(2);
+            Frames(FramesPerCommand);
         }
         StringBuilder sb = new StringBuilder();
         if (message != null)
@@ -143,7 +150,6 @@ public class GameHost
         {
             return name + " can't be pressed.";
         }
-        Frames(2);
         return null;
     }
 
@@ -160,7 +166,6 @@ public class GameHost
             return "usage: slide NAME VALUE";
         }
         slider.value = v;
-        Frames(2);
         return null;
     }
 
@@ -180,7 +185,6 @@ public class GameHost
         Input.SetKey("mouse0", true);
         Frames(1);
         Input.SetKey("mouse0", false);
-        Frames(1);
         return null;
     }
 
@@ -197,7 +201,6 @@ public class GameHost
         }
         Input.mousePosition = Scene.nestCamera.GetComponent<Camera>().WorldToScreenPoint(cell.position);
         BuildingGridLogic.buildGridLogic.OnClick();
-        Frames(2);
         return null;
     }
 
@@ -206,7 +209,6 @@ public class GameHost
         Input.SetKey(name, true);
         Frames(1);
         Input.SetKey(name, false);
-        Frames(1);
         return null;
     }
 
@@ -232,7 +234,6 @@ public class GameHost
         }
         Frames(1);
         Input.SetKey("mouse0", false);
-        Frames(1);
         return null;
     }
 
