@@ -342,6 +342,7 @@ public partial class SceneBuilder
 
         GameObject buildButton = null;
         GameObject doneButton = Btn(n, "BuildDone", "Done", () => buildingGrid.DisableInteractivity(), () => cameraControl.DeactivateBuildView(), Show(buildPanel, false), () => buildButton.SetActive(true)).gameObject;
+        doneButton.GetComponent<Button>().onClick.AddListener(Show(doneButton, false));
         doneButton.SetActive(false);
         buildButton = Btn(n, "Build", "Build", () => buildingGrid.MakeItInteractable(), () => cameraControl.ActivateBuildView(), Show(doneButton, true)).gameObject;
         buildButton.GetComponent<Button>().onClick.AddListener(Show(buildButton, false));
