@@ -739,6 +739,13 @@ public class Tile : MonoBehaviour
 			this.transform.FindChild("Border").gameObject.GetComponent<SpriteRenderer>().color = Color.yellow;
 			MapLogic.instance.tilesInQueue.Add(this.gameObject);
 		}
+		else if((tileState == TileState.Discovering) || (tileState == TileState.Returning)) // ants still out come home on the next turn
+		{
+			RemoveShade();
+			ShowTileText("save");
+			EnableAntSprite(SoldiersOnTile > 0 ? "Soldiers" : "Workers");
+			MapLogic.instance.tilesInQueue.Add(this.gameObject);
+		}
 		
 		// This runs for every state, so a tile in the food and enemy branch assigns it twice and
 		// spawns its ants twice.
