@@ -259,7 +259,7 @@ public partial class SceneBuilder
         guiLink.lice = Label(h, "Lice", "");
         guiLink.nestHealth = Label(h, "NestHealth", "");
 
-        Button nextTurn = Btn(h, "NextTurn", "Next Turn", gameLogic.NextTurn, () => gameLogic.ShowAd(-1));
+        Button nextTurn = Btn(h, "NextTurn", "Next Turn", () => eventPanel.ClearEvents(), gameLogic.NextTurn, () => gameLogic.ShowAd(-1));
         guiLink.nextTurnButtonText = nextTurn.GetComponentInChildren<Text>();
         Btn(h, "Save", "Save", gameLogic.Save);
 

@@ -15,16 +15,30 @@ public class TurnTests
     [Fact]
     public void NextTurnMaturesEggsFeedsAntsAndReports()
     {
-        Play play = new Play(2).Start().Do("click LayEggs", "click LayEggs").NextTurns(1);
+        Play play = new Play(2).Start().Do("click LayEggs", "click LayEggs", "click Build");
+        foreach (string cell in new[] { "5 4", "7 4", "5 3", "7 3" })
+        {
+            if (BuildLogic.buildLogic.roomCounter == 0)
+            {
+                play.Do("cell " + cell, "click BuildCemetery");
+            }
+        }
+        play.Do("click BuildDone").NextTurns(1);
+        Assert.Equal("A new room is being constructed", play.Text("BuildingText"));
+        Assert.Contains("[1]", play.Screen);
         GameLogic g = GameLogic.instance;
         int chd = g.FoodCarbon, prot = g.FoodProtein;
         play.NextTurns(1);
+        Assert.Equal("Construction: A new room was built", play.Text("BuildingText"));
+        Assert.Contains("cem", play.Screen);
         Assert.Equal("Season: Late Spring", play.Text("SeasonText"));
         Assert.Equal("2", play.Text("Larva"));
         Assert.Equal("0", play.Text("Eggs"));
         Assert.Equal("98", play.Text("NestHealth"));
         Assert.Equal("Storage changed by:  " + (g.FoodCarbon - chd) + " CHD " + (g.FoodProtein - prot) + " P", play.Text("StorageText"));
         Assert.False(string.IsNullOrEmpty(play.Text("EventText")));
+        play.NextTurns(1);
+        Assert.Equal("Construction: no new event", play.Text("BuildingText"));
     }
 
     [Fact]
