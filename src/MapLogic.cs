@@ -449,7 +449,7 @@ public class MapLogic : MonoBehaviour {
 				tile.GetComponent<Tile>().SoldiersOnTile = 0;
                 tile.GetComponent<Tile>().WorkersOnTile = 0;
 
-                if (tile.GetComponent<Tile>().TileContentProt > 0 || tile.GetComponent<Tile>().TileContentCarbon > 0)
+                if (tile.GetComponent<Tile>().TileContentProt > 0 || tile.GetComponent<Tile>().TileContentCarbon > 0 || tile.GetComponent<Tile>().TileContentMaterial > 0)
                     tile.GetComponent<Tile>().tileState = TileState.HasFood;
 
 				tile.GetComponent<Tile>().EnableAntSprite("Undo");			
