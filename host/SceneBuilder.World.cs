@@ -182,6 +182,8 @@ public partial class SceneBuilder
         nestCamera = Obj("NestCamera", n, new Vector3(24, 14, -10), false);
         Camera cam = nestCamera.AddComponent<Camera>();
         cam.orthographicSize = 20f;
+        // The build layer (10) shows only in the build view, as CameraControl leaves it.
+        cam.cullingMask = ~(1 << 10);
         cameraControl = nestCamera.AddComponent<CameraControl>();
         guiLink.nestCamera = nestCamera;
 
