@@ -39,7 +39,8 @@ public class LiveFightPopUp : MonoBehaviour
         }
         else
         {
-            enemyPresent = tile.TileHasEnemy;
+            // Lice are no enemy but are captured the same way.
+            enemyPresent = tile.TileHasEnemy || tile.TileHasLice;
             enemyStrength = tile.EnemyDifficulty * tile.EnemyCount;
         }
 
@@ -79,6 +80,13 @@ public class LiveFightPopUp : MonoBehaviour
                 tile.tileState = TileState.Returning;
                 gained = "The rival ants are gone";
                 QueueTile(tile, false);
+            }
+            else if (tile.TileHasLice)
+            {
+                gained = "Captured " + tile.EnemyCount + " Lice";
+                GameLogic.instance.Lice += tile.EnemyCount;
+                tile.TileHasLice = false;
+                QueueTile(tile, true);
             }
             else
             {

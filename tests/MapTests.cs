@@ -129,6 +129,28 @@ public class MapTests
     }
 
     [Fact]
+    public void CapturedLiceGoToTheNestAndTheAreaIsCleaned()
+    {
+        Play p = new Play(1).Start();
+        Tile lice = p.Tile("16 8");
+        lice.TileContentCarbon = lice.TileContentProt = lice.TileContentMaterial = 0;
+        lice.TileHasEnemy = false;
+        lice.TileHasLice = true;
+        lice.TileContentName = lice.TileContentNameOriginal = "Lice";
+        lice.EnemyDifficulty = 100;
+        lice.EnemyCount = 3;
+        p.Do("click ToMap", "key f10", "key f10", "key f10", "tile 16 8", "click ExploreSoldiers", "click NextTurn", "tile 16 8");
+        Assert.Equal("Chance of capture", p.Text("ChanceOfWin"));
+        p.Do("click FightPlus", "click FightPlus", "click FightPlus", "click MapSendSoldiersButton", "click NextTurn", "tile 16 8");
+        Assert.StartsWith("Victory!", p.Text("LiveFightResult"));
+        Assert.EndsWith("Captured 3 Lice", p.Text("LiveFightResult"));
+        Assert.Equal("3", p.Text("Lice"));
+        p.Do("click LiveFightClose", "click NextTurn");
+        Assert.Contains("Area cleaned", Line(p, "16 8"));
+        Assert.Equal(0, lice.SoldiersOnTile);
+    }
+
+    [Fact]
     public void ScoutsFromTheNestMarkTheNearestFogTile()
     {
         Play p = new Play(1).Start().Do("click ToMap", "tile 15 8");
