@@ -142,7 +142,8 @@ public class GameHost
     string Click(string name)
     {
         Button button = FindActive<Button>(name);
-        if (button == null)
+        GameObject cover = Cover();
+        if (button == null || (cover != null && !IsUnder(button.transform, cover.transform)))
         {
             return "No button " + name + " on screen.";
         }
@@ -252,6 +253,12 @@ public class GameHost
             : Scene.mapCamera.activeInHierarchy ? "Map"
             : Scene.nestCamera.activeInHierarchy ? "Nest" : "Game";
         sb.AppendLine("== " + view + " ==");
+        GameObject cover = Cover();
+        if (cover != null)
+        {
+            PrintUI(cover, sb);
+            return sb.ToString().TrimEnd();
+        }
         foreach (GameObject go in Engine.Objects)
         {
             if (go.transform.parent == null && go != Scene.nestRoot && go != Scene.mapRoot && go != Scene.aiNestRoot)
@@ -272,6 +279,24 @@ public class GameHost
             PrintMap(sb);
         }
         return sb.ToString().TrimEnd();
+    }
+
+    // A full-screen panel (game over, win) covers the rest: only what is on it is seen and pressed.
+    GameObject Cover()
+    {
+        return Scene.fullScreens.FirstOrDefault(screen => screen.activeInHierarchy);
+    }
+
+    static bool IsUnder(Transform t, Transform root)
+    {
+        for (; t != null; t = t.parent)
+        {
+            if (t == root)
+            {
+                return true;
+            }
+        }
+        return false;
     }
 
     static void PrintUI(GameObject go, StringBuilder sb)

@@ -21,6 +21,7 @@ public partial class SceneBuilder
     public GameObject nestCamera;
     public GameObject mapCamera;
     public GameObject aiNestCamera;
+    public GameObject[] fullScreens;
 
     GameLogic gameLogic;
     GUILink guiLink;
@@ -439,5 +440,6 @@ public partial class SceneBuilder
         guiLink.winScreen = win;
         Label(win.transform, "WinText", "Your drones founded a new colony. You won!");
         Btn(win.transform, "WinContinue", "Continue", Show(win, false));
+        fullScreens = new[] { over, win };
     }
 }

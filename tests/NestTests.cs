@@ -128,7 +128,7 @@ public class NestTests
         Assert.Empty(DronesTop.instance.activeDrones);
         Assert.Equal(colonies + 1, AIController.instance.ActiveAIs.Count);
         Assert.True(AIController.instance.ActiveAIs.Last().isDroneColony);
-        Assert.Contains("[ReleaseDrones: Release Drones]", p.Screen);
+        Assert.Contains("[ReleaseDrones: Release Drones]", p.Do("click WinContinue").Screen);
     }
 
     [Fact]
