@@ -57,7 +57,8 @@ public class GameHost
         try
         {
             message = Run(line.Trim());
-            if (!Quit && !line.Trim().StartsWith("show") && !line.Trim().StartsWith("wait"))
+            string verb = line.Trim().Split(' ')[0];
+            if (!Quit && verb.Length > 0 && !verb.StartsWith("#") && verb != "show" && verb != "wait")
             {
                 Frames(FramesPerCommand);
             }
@@ -242,7 +243,7 @@ public class GameHost
 
     public static string Plain(string text)
     {
-        return Regex.Replace(text ?? string.Empty, "<[^>]+>", string.Empty).Replace("\n", " / ").Trim();
+        return Regex.Replace(text ?? string.Empty, "<[^>]+>", string.Empty).Trim().Replace("\n", " / ");
     }
 
     public string Screen()

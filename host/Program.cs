@@ -8,6 +8,12 @@ public static class Program
 {
     public static int Main(string[] args)
     {
+        // The setting GAME_SEED makes a game repeat: the same commands give the same game.
+        int seed;
+        if (int.TryParse(Environment.GetEnvironmentVariable("GAME_SEED"), out seed))
+        {
+            UnityEngine.Random.InitState(seed);
+        }
         GameHost host = new GameHost();
         Console.WriteLine(host.Screen());
         string line;
@@ -15,7 +21,10 @@ public static class Program
         {
             Console.WriteLine();
             Console.WriteLine("> " + line);
-            Console.WriteLine(host.Execute(line));
+            if (line.Trim().Length > 0 && !line.Trim().StartsWith("#"))
+            {
+                Console.WriteLine(host.Execute(line));
+            }
         }
         return 0;
     }
