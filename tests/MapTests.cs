@@ -58,7 +58,7 @@ public class MapTests
         Assert.Equal("10/30", p.Text("Workers"));
 
         p.NextTurns(2);
-        Assert.StartsWith("tile 14 7 (forest3): Harvesting / CHD: 80 / [workers]", Line(p, "14 7"));
+        Assert.StartsWith("tile 14 7 (forest3): Harvesting / CHD: 80 [workers]", Line(p, "14 7"));
         Assert.Equal(20, GameLogic.instance.gameStats.collectedCHD);
         p.Do("tile 14 7", "click KeepHarvesting", "tile 14 7", "click SendHome");
         Assert.StartsWith("tile 14 7 (forest3): Returning", Line(p, "14 7"));
@@ -123,7 +123,7 @@ public class MapTests
         p.Do("click LiveFightClose", "click NextTurn");
         Assert.Equal("5/5", p.Text("Soldiers"));
         Assert.Equal(5, GameLogic.instance.DeadSoldierAnts);
-        Assert.Equal("tile 17 8 (grass3): Mantis! /", Line(p, "17 8"));
+        Assert.Equal("tile 17 8 (grass3): Mantis!", Line(p, "17 8"));
         p.Do("tile 17 8");
         Assert.True(p.Shows("FightPopup"));
     }
