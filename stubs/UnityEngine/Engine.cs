@@ -106,6 +106,9 @@ namespace UnityEngine
             Time.deltaTime = deltaTime;
             Time.time += deltaTime;
             FrameCount++;
+            // A host command runs where Unity would handle input, inside a frame's Update, so what
+            // it destroyed is gone before this frame's FixedUpdate.
+            FlushDestroyQueue();
             RunStarts();
             Broadcast("FixedUpdate");
             RunStarts();
