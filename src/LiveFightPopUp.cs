@@ -28,7 +28,7 @@ public class LiveFightPopUp : MonoBehaviour
         bool enemyPresent;
         if (nestPopUp != null)
         {
-            enemyPresent = ai != null && ai.AttackTimer == 0;
+            enemyPresent = ai != null && !tile.IsDone;
             enemyStrength = enemyPresent ? ai.TotalSoldiers * ai.AIDifficulty + (ai.TotalWorkers * ai.AIDifficulty) / 4 : 0;
         }
         else if (tile.AIHarvest)
