@@ -251,6 +251,8 @@ public class AINestPopUp : MonoBehaviour
         killColony.interactable = false;
         //add back soldier ants
         GameLogic.instance.SoldierAnts += currentTile.SoldiersOnTile;
+        currentTile.SoldiersOnTile = 0;
+        currentTile.IsDone = false;
         //set tile and its text
         currentTile.EnableAntSprite("Undo");
         currentTile.tileState = TileState.AINestDestroyed;
