@@ -231,6 +231,7 @@ public class AINestPopUp : MonoBehaviour
     {
         //enslave ai
         currentAI.EnlsavedTimer = 12;
+        currentAI.PerturnCHDCollector = currentAI.PerturnProtCollector = 0;
         enslave.interactable = false;
         //wait till next action can be taken
         currentAI.AttackTimer = 0;
