@@ -1,0 +1,215 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class RivalTests
+{
+    // A new game with rival colonies; the player gets soldiers and the map is shown.
+    static Play Game(int seed, int soldiers)
+    {
+        Play play = new Play(seed).Start();
+        GameLogic.instance.SoldierMax = GameLogic.instance.SoldierAnts = soldiers;
+        return play;
+    }
+
+    // The first rival harvest site, revealed as exploring would.
+    static Tile Site()
+    {
+        Tile site = GridBuilder.instance.cellList.Select(c => c.GetComponent<Tile>()).First(t => t.AIHarvest);
+        site.DiscoverTile(1);
+        return site;
+    }
+
+    // The first rival's nest, explored, then attacked with 5 + 5 x plus soldiers; the turn ends.
+    static Tile AttackNest(Play play, int plus)
+    {
+        Tile nest = AIController.instance.ActiveAIs[0].aiNest.GetComponent<Tile>();
+        nest.DiscoverTile(1);
+        play.Do("click ToMap", "tile " + nest.name, "click NestAttack");
+        for (int i = 0; i < plus; i++)
+        {
+            play.Do("click NestKillPlus");
+        }
+        play.Do("click NestKillSend").NextTurns(1);
+        return nest;
+    }
+
+    [Fact]
+    public void RivalColoniesAreSetOnTheSliderAndHarvestEachTurn()
+    {
+        Play play = new Play(2).Do("slide StartAI 3").Start();
+        Assert.Equal(3, AIController.instance.ActiveAIs.Count);
+        Assert.All(AIController.instance.ActiveAIs, ai => Assert.Equal(TileState.AINest, ai.aiNest.GetComponent<Tile>().tileState));
+
+        play.NextTurns(2);
+        foreach (AI ai in AIController.instance.ActiveAIs)
+        {
+            Assert.Contains(GridBuilder.instance.cellList, c => c.GetComponent<Tile>().AiID == ai.id && c.GetComponent<Tile>().AIHarvest);
+            Assert.True(ai.PerturnCHDCollector > 0);
+        }
+    }
+
+    [Fact]
+    public void StarvingColonyDiesAndDroneChamberFoundsAColony()
+    {
+        Play play = new Play(1).Start();
+        AI starving = AIController.instance.ActiveAIs[0], founder = AIController.instance.ActiveAIs[1];
+        Tile nest = starving.aiNest.GetComponent<Tile>();
+        starving.CHD = 0;
+        starving.TotalWorkers = starving.WorkerAnts = 4;
+        founder.droneChamberIsActive = true;
+
+        play.NextTurns(1);
+        Assert.DoesNotContain(starving, AIController.instance.ActiveAIs);
+        Assert.Equal(TileState.Forbidden, nest.tileState);
+
+        for (int i = 0; i < 40 && AIController.instance.ActiveAIs.Count < 2; i++)
+        {
+            play.NextTurns(1);
+        }
+        AI drones = AIController.instance.ActiveAIs.Last();
+        Assert.NotSame(founder, drones);
+        Assert.Equal(founder.AntType, drones.AntType);
+        Assert.Equal(TileState.AINest, drones.aiNest.GetComponent<Tile>().tileState);
+    }
+
+    [Fact]
+    public void AttackedRivalSiteIsSettledAndTheSurvivorsComeHome()
+    {
+        Play play = Game(1, 40).NextTurns(1);
+        Tile site = Site();
+        AI ai = AIController.instance.GetAIColonyDescribtion(site.AiID);
+        int rivalWorkers = ai.TotalWorkers;
+        play.Do("click ToMap", "tile " + site.name, "click AIAttack", "click AIKillPlus", "click AIKillPlus", "click AIKillMinus");
+        Assert.Equal("10", play.Text("AIKillAmount"));
+        play.Do("click AIKillSend").NextTurns(1);
+        Assert.Equal(30, GameLogic.instance.SoldierAnts);
+        Assert.Contains("[fight]", play.Screen);
+
+        play.Do("tile " + site.name);
+        Assert.StartsWith("Victory! / ", play.Text("LiveFightResult"));
+        int dead = GameLogic.instance.DeadSoldierAnts;
+        Assert.True(ai.TotalWorkers < rivalWorkers);
+        play.Do("click LiveFightClose").NextTurns(1);
+        Assert.Equal(40 - dead, GameLogic.instance.SoldierAnts);
+        Assert.Equal(TileState.HasFood, site.tileState);
+        Assert.False(site.AIHarvest);
+    }
+
+    [Fact]
+    public void ScareAndCaptureOfRivalSites()
+    {
+        Play play = Game(3, 30).NextTurns(1);
+        Tile site = Site();
+        AI ai = AIController.instance.GetAIColonyDescribtion(site.AiID);
+        int idle = ai.WorkerAnts, onSite = site.AIWorkersOnTile;
+        play.Do("click ToMap", "tile " + site.name, "click AIScare");
+        Assert.Equal((onSite / 5).ToString(), play.Text("ScareSoldiers"));
+        play.Do("click ScareSend").NextTurns(1);
+        Assert.Equal(30, GameLogic.instance.SoldierAnts);
+        Assert.Equal(TileState.HasFood, site.tileState);
+        Assert.True(site.Liberated && site.AiID == 0);
+        Assert.True(ai.WorkerAnts >= idle + onSite - ai.TotalWorkers);
+
+        play.NextTurns(1);
+        Tile other = Site();
+        int workers = GameLogic.instance.WorkerAnts;
+        GameLogic.instance.WorkerAnts = 0;
+        play.Do("tile " + other.name, "click AICapture");
+        Assert.Contains("[CaptureSend: Not enough Workers (locked)]", play.Screen);
+        GameLogic.instance.WorkerAnts = workers;
+        play.Do("click CaptureBack", "click AICapture", "click CaptureSend");
+        Assert.Equal(TileState.Capturing, other.tileState);
+        play.NextTurns(1);
+        Assert.Matches("captured|Failed", GameHost.Plain(other.transform.Find("TileText").GetComponent<TextMesh>().text));
+        play.NextTurns(1);
+        Assert.Equal(30, GameLogic.instance.SoldierAnts + GameLogic.instance.DeadSoldierAnts);
+    }
+
+    [Fact]
+    public void RivalNestIsBeatenThenEnslavedAndPaysAFifthOfEachHarvest()
+    {
+        Play play = Game(5, 60).NextTurns(1);
+        AI ai = AIController.instance.ActiveAIs[0];
+        Tile nest = ai.aiNest.GetComponent<Tile>();
+        nest.DiscoverTile(1);
+        play.Do("click ToMap", "tile " + nest.name);
+        Assert.Equal("Rival nest", play.Screen.Split('\n')[0].Trim('=', ' '));
+        Assert.Equal(ai.AiName + " Ant Colony", play.Text("NestName"));
+        Assert.Equal(ai.TotalSoldiers + "/" + ai.soldierAntsMax, play.Text("NestSoldiers"));
+        Assert.Contains("que", play.Screen.Substring(play.Screen.IndexOf("rival nest")));
+        Assert.Contains("[NestEnslave: Enslave (locked)]", play.Screen);
+        play.Do("click NestBack");
+
+        AttackNest(play, 7);
+        play.Do("tile " + nest.name);
+        Assert.StartsWith("Victory!", play.Text("LiveFightResult"));
+        Assert.Equal("0/" + ai.soldierAntsMax, play.Text("NestSoldiers"));
+        Assert.Equal("3", play.Text("NestTurnCounter"));
+        play.Do("click LiveFightClose", "click NestEnslave", "click EnslaveConfirm", "click NestBack");
+        Assert.Contains("tile " + nest.name + " (AINest): Ant Colony / enslaved", play.Screen);
+
+        // This turn's harvest: a unit per worker on each of the colony's carbon sites.
+        int harvest = GridBuilder.instance.cellList.Select(c => c.GetComponent<Tile>())
+            .Where(t => t.AiID == ai.id && t.AIHarvest && t.TileContentCarbon > 0).Sum(t => System.Math.Min(t.TileContentCarbon, t.AIWorkersOnTile));
+        play.NextTurns(1);
+        Assert.Equal(harvest / 5, ai.PerTurnCHDIncome);
+        Assert.Equal(11, ai.EnlsavedTimer);
+        play.Do("tile " + nest.name);
+        Assert.Equal((harvest / 5).ToString(), play.Text("NestCHDIncome"));
+    }
+
+    [Fact]
+    public void WonNestGivesFoodOnceAndDestroyReturnsTheSoldiersOnce()
+    {
+        Play play = Game(5, 60).NextTurns(1);
+        Tile nest = AttackNest(play, 7);
+        int soldiers = GameLogic.instance.SoldierAnts;
+        play.Do("tile " + nest.name, "click LiveFightClose");
+        int dead = GameLogic.instance.DeadSoldierAnts, survivors = nest.SoldiersOnTile, carbon = GameLogic.instance.FoodCarbon;
+        AI ai = AIController.instance.FindAIByTile(nest.name);
+        int rivalCarbon = ai.CHD;
+
+        play.Do("click NestTakeFood", "click TakeFoodConfirm");
+        Assert.Equal(carbon + rivalCarbon / 2, GameLogic.instance.FoodCarbon);
+        Assert.Equal("The fight is over. / Your soldiers come home next turn.", play.Text("LiveFightResult"));
+        Assert.Equal(dead, GameLogic.instance.DeadSoldierAnts);
+        Assert.Contains("[NestAttack: Attack]", play.Screen);
+        play.Do("click LiveFightClose", "click NestBack").NextTurns(1);
+        Assert.Equal(soldiers + survivors, GameLogic.instance.SoldierAnts);
+
+        soldiers = GameLogic.instance.SoldierAnts;
+        AttackNest(play, 7);
+        play.Do("tile " + nest.name, "click LiveFightClose");
+        survivors = nest.SoldiersOnTile;
+        play.Do("click NestDestroy", "click DestroyConfirm");
+        Assert.Equal(soldiers - (40 - survivors), GameLogic.instance.SoldierAnts);
+        Assert.DoesNotContain(ai, AIController.instance.ActiveAIs);
+        play.Do("click DestroyCancel", "click NestBack").NextTurns(1);
+        Assert.Equal(soldiers - (40 - survivors), GameLogic.instance.SoldierAnts);
+        Assert.Equal(TileState.AINestDestroyed, nest.tileState);
+        Assert.Contains("tile " + nest.name + " (AINestDestroyed): Ant Colony / destroyed", play.Screen);
+    }
+
+    [Fact]
+    public void NestAttackNeedsFiveSoldiersAndALostFightKillsThemAll()
+    {
+        Play play = Game(2, 4);
+        Tile nest = AIController.instance.ActiveAIs[0].aiNest.GetComponent<Tile>();
+        nest.DiscoverTile(1);
+        play.Do("click ToMap", "tile " + nest.name, "click NestAttack");
+        Assert.Contains("[NestKillSend: Not enough Soldiers (locked)]", play.Screen);
+        Assert.Contains("[NestKillPlus: +5 (locked)]", play.Screen);
+        play.Do("click NestKillBack", "click NestBack");
+
+        GameLogic.instance.SoldierAnts = 5;
+        AIController.instance.ActiveAIs[0].TotalSoldiers = 30;
+        AttackNest(play, 0);
+        play.Do("tile " + nest.name);
+        Assert.Equal("Defeat! / 5 Soldiers died", play.Text("LiveFightResult"));
+        Assert.Contains("[NestEnslave: Enslave (locked)]", play.Screen);
+        play.Do("click LiveFightClose", "click NestBack").NextTurns(1);
+        Assert.Equal(0, GameLogic.instance.SoldierAnts);
+        Assert.Equal(5, GameLogic.instance.DeadSoldierAnts);
+    }
+}
