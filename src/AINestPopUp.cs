@@ -231,6 +231,7 @@ public class AINestPopUp : MonoBehaviour
     {
         //enslave ai
         currentAI.EnlsavedTimer = 12;
+        currentAI.PerturnCHDCollector = currentAI.PerturnProtCollector = 0;
         enslave.interactable = false;
         //wait till next action can be taken
         currentAI.AttackTimer = 0;
@@ -251,6 +252,8 @@ public class AINestPopUp : MonoBehaviour
         killColony.interactable = false;
         //add back soldier ants
         GameLogic.instance.SoldierAnts += currentTile.SoldiersOnTile;
+        currentTile.SoldiersOnTile = 0;
+        currentTile.IsDone = false;
         //set tile and its text
         currentTile.EnableAntSprite("Undo");
         currentTile.tileState = TileState.AINestDestroyed;
