@@ -32,6 +32,7 @@ public class Play
         {
             Screen = Host.Execute(command);
             Assert.True(Engine.Errors.Count == 0, command + " raised " + string.Join("\n", Engine.Errors));
+            Assert.False(Screen.StartsWith("No ") || Screen.StartsWith("usage") || Screen.Contains(" is not shown."), command + ": " + Screen.Split('\n')[0]);
         }
         return this;
     }

@@ -25,7 +25,11 @@ public class RivalTests
     {
         Tile nest = AIController.instance.ActiveAIs[0].aiNest.GetComponent<Tile>();
         nest.DiscoverTile(1);
-        play.Do("click ToMap", "tile " + nest.name, "click NestAttack");
+        if (play.Shows("ToMap"))
+        {
+            play.Do("click ToMap");
+        }
+        play.Do("tile " + nest.name, "click NestAttack");
         for (int i = 0; i < plus; i++)
         {
             play.Do("click NestKillPlus");
