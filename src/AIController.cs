@@ -207,7 +207,8 @@ public class AIController : MonoBehaviour
     }
     public void AddDroneAI(bool playerdrones, AntRole aRole = AntRole.standard)
     {
-        newAIs = new List<AI>();
+        if (newAIs == null)
+            newAIs = new List<AI>();
 
         if (ActiveAIs == null)
         {

@@ -102,6 +102,10 @@ public class LiveFightPopUp : MonoBehaviour
             tile.tileState = TileState.HasLost;
             QueueTile(tile, true);
         }
+        else
+        {
+            tile.EnableAntSprite("Undo");
+        }
 
         if (nestPopUp != null)
         {

@@ -75,6 +75,13 @@ public class RivalTests
         Assert.NotSame(founder, drones);
         Assert.Equal(founder.AntType, drones.AntType);
         Assert.Equal(TileState.AINest, drones.aiNest.GetComponent<Tile>().tileState);
+
+        // Colonies founded in the same turn all join.
+        int count = AIController.instance.ActiveAIs.Count;
+        AIController.instance.AddDroneAI(true);
+        AIController.instance.AddDroneAI(false, AntRole.AIHoney);
+        play.NextTurns(1);
+        Assert.Equal(count + 2, AIController.instance.ActiveAIs.Count);
     }
 
     [Fact]
@@ -211,6 +218,7 @@ public class RivalTests
         AttackNest(play, 0);
         play.Do("tile " + nest.name);
         Assert.Equal("Defeat! / 5 Soldiers died", play.Text("LiveFightResult"));
+        Assert.False(nest.antsprite.enabled);
         Assert.Contains("[NestEnslave: Enslave (locked)]", play.Screen);
         play.Do("click LiveFightClose", "click NestBack").NextTurns(1);
         Assert.Equal(0, GameLogic.instance.SoldierAnts);
