@@ -64,13 +64,11 @@ namespace UnityEngine
             GameObject copy = new GameObject(source.name, rect);
             copy.activeSelfField = source.activeSelfField;
             copy.tag = source.tag;
-            copy.layer = source.layer;
             map[source] = copy;
             map[source.transform] = copy.transform;
             Transform t = copy.transform;
             t.localPositionField = source.transform.localPositionField;
             t.localRotationField = source.transform.localRotationField;
-            t.localScaleField = source.transform.localScaleField;
             if (source.transform is RectTransform sr)
             {
                 ((RectTransform)t).sizeDelta = sr.sizeDelta;

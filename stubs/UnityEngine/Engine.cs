@@ -25,7 +25,6 @@ namespace UnityEngine
         public static readonly List<string> OpenedUrls = new List<string>();
         public static readonly List<string> Log = new List<string>();
         public static readonly List<Exception> Errors = new List<Exception>();
-        public static int FrameCount { get; private set; }
 
         // Every live scene object, in creation order.
         public static IEnumerable<GameObject> Objects
@@ -105,7 +104,6 @@ namespace UnityEngine
         {
             Time.deltaTime = deltaTime;
             Time.time += deltaTime;
-            FrameCount++;
             // A host command runs where Unity would handle input, inside a frame's Update, so what
             // it destroyed is gone before this frame's FixedUpdate.
             FlushDestroyQueue();
@@ -365,7 +363,7 @@ namespace UnityEngine
         {
             foreach (Coroutine c in coroutines)
             {
-                if (c.owner == (Object)owner || ReferenceEquals(c.owner, owner))
+                if (ReferenceEquals(c.owner, owner))
                 {
                     c.finished = true;
                 }

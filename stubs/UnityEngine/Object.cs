@@ -77,7 +77,6 @@ namespace UnityEngine
         private string nameField;
 
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object")
         {
@@ -176,18 +175,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in components)
-            {
-                if (type.IsInstanceOfType(c) && !c.destroyed)
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
         public T GetComponentInChildren<T>()
         {
             return GetComponentInChildren<T>(false);
@@ -215,31 +202,6 @@ namespace UnityEngine
                 }
             }
             return default(T);
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            List<T> list = new List<T>();
-            CollectInChildren(list, includeInactive);
-            return list.ToArray();
-        }
-
-        internal void CollectInChildren<T>(List<T> list, bool includeInactive)
-        {
-            foreach (Component c in components)
-            {
-                if (c is T t && !c.destroyed)
-                {
-                    list.Add(t);
-                }
-            }
-            foreach (Transform child in transformField.children)
-            {
-                if (includeInactive || child.gameObject.activeSelf)
-                {
-                    child.gameObject.CollectInChildren(list, includeInactive);
-                }
-            }
         }
 
         public T GetComponentInParent<T>()
@@ -290,11 +252,6 @@ namespace UnityEngine
             return gameObjectField.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return gameObjectField.GetComponent(type);
-        }
-
         public T GetComponentInChildren<T>()
         {
             return gameObjectField.GetComponentInChildren<T>(false);
@@ -303,11 +260,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive)
         {
             return gameObjectField.GetComponentInChildren<T>(includeInactive);
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            return gameObjectField.GetComponentsInChildren<T>(includeInactive);
         }
 
         public T GetComponentInParent<T>()
@@ -354,10 +306,6 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, routine);
         }
 
-        public void StopAllCoroutines()
-        {
-            Engine.StopCoroutines(this);
-        }
     }
 
     public class YieldInstruction
@@ -388,7 +336,6 @@ namespace UnityEngine
         internal readonly List<Transform> children = new List<Transform>();
         internal Vector3 localPositionField;
         internal Quaternion localRotationField = Quaternion.identity;
-        internal Vector3 localScaleField = Vector3.one;
 
         public Transform parent
         {
@@ -456,23 +403,6 @@ namespace UnityEngine
         {
             get { return rotation.eulerAngles; }
             set { rotation = Quaternion.Euler(value); }
-        }
-
-        public Vector3 localEulerAngles
-        {
-            get { return localRotationField.eulerAngles; }
-            set { localRotationField = Quaternion.Euler(value); }
-        }
-
-        public Vector3 localScale
-        {
-            get { return localScaleField; }
-            set { localScaleField = value; }
-        }
-
-        public Vector3 forward
-        {
-            get { return rotation * Vector3.forward; }
         }
 
         public int childCount

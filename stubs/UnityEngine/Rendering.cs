@@ -6,11 +6,6 @@ namespace UnityEngine
 {
     public class Sprite : Object
     {
-        public Sprite()
-        {
-            name = "Sprite";
-        }
-
         public Sprite(string name)
         {
             this.name = name;
@@ -30,12 +25,6 @@ namespace UnityEngine
         public void SetFloat(string propertyName, float value)
         {
             floats[propertyName] = value;
-        }
-
-        public float GetFloat(string propertyName)
-        {
-            float v;
-            return floats.TryGetValue(propertyName, out v) ? v : 0f;
         }
     }
 
@@ -94,12 +83,8 @@ namespace UnityEngine
     {
         public float volume = 1f;
 
-        [NonSerialized]
-        public int playCount;
-
         public void Play()
         {
-            playCount++;
         }
     }
 }
