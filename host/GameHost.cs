@@ -173,7 +173,7 @@ public class GameHost
 
     string ClickTile(string name)
     {
-        if (!Scene.mapCamera.activeInHierarchy)
+        if (!Scene.mapCamera.activeInHierarchy || Cover() != null)
         {
             return "The map is not shown.";
         }
@@ -181,6 +181,10 @@ public class GameHost
         if (cell == null)
         {
             return "No tile " + name + ".";
+        }
+        if (!InView(cell))
+        {
+            return "Tile " + name + " is not in view.";
         }
         Input.mousePosition = Scene.mapCamera.GetComponent<Camera>().WorldToScreenPoint(cell.position);
         cell.GetComponent<Tile>().RegisterClick();
@@ -192,7 +196,7 @@ public class GameHost
 
     string ClickCell(string x, string y)
     {
-        if (!Scene.nestCamera.activeInHierarchy)
+        if (!Scene.nestCamera.activeInHierarchy || Cover() != null)
         {
             return "The nest is not shown.";
         }
@@ -222,7 +226,7 @@ public class GameHost
         {
             return "usage: drag DX DY";
         }
-        if (!Scene.mapCamera.activeInHierarchy)
+        if (!Scene.mapCamera.activeInHierarchy || Cover() != null)
         {
             return "The map is not shown.";
         }
@@ -371,14 +375,22 @@ public class GameHost
         return sprite.color.a > 0.5f ? " +  " : " .  ";
     }
 
-    static void PrintMap(StringBuilder sb)
+    // Whether the tile's centre lies on the map camera's screen.
+    bool InView(Transform cell)
+    {
+        Camera cam = Scene.mapCamera.GetComponent<Camera>();
+        Vector3 p = cam.WorldToScreenPoint(cell.position);
+        return p.x >= 0 && p.x <= cam.pixelWidth && p.y >= 0 && p.y <= cam.pixelHeight;
+    }
+
+    void PrintMap(StringBuilder sb)
     {
         sb.AppendLine("map tiles in view (row col, biome: text):");
         foreach (GameObject cell in GridBuilder.instance.cellList)
         {
             Tile tile = cell.GetComponent<Tile>();
             bool scouted = tile.shade.transform.childCount > 0;
-            if (tile.shade.enabled && !scouted)
+            if (tile.shade.enabled && !scouted || !InView(cell.transform))
             {
                 continue;
             }

@@ -193,12 +193,12 @@ public partial class SceneBuilder
         guiLink.mainMenuBackground = background;
         Transform m = menu.transform;
 
-        Btn(m, "Play", "Play", () => guiLink.StartGame(false));
-        guiLink.loadGameButton = Btn(m, "Load", "Load", () => guiLink.StartGame(true));
+        Btn(m, "Play", "Play", ads.SetStartTime, () => guiLink.StartGame(false));
+        guiLink.loadGameButton = Btn(m, "Load", "Load", ads.SetStartTime, () => guiLink.StartGame(true));
         guiLink.loadGameButton.interactable = false;
 
         guiLink.startWorkers = StartSlider(m, "StartWorkers", 10, 50, 20, gameLogic.SetWorkerStart);
-        guiLink.startCHD = StartSlider(m, "StartCHD", 50, 200, 100, gameLogic.SetCHDStart);
+        guiLink.startCHD = StartSlider(m, "StartCHD", 50, 150, 100, gameLogic.SetCHDStart);
         guiLink.startProt = StartSlider(m, "StartProtein", 10, 100, 20, gameLogic.SetProtStart);
         guiLink.startMat = StartSlider(m, "StartMaterial", 0, 20, 10, gameLogic.SetMaterialStart);
         guiLink.startAI = StartSlider(m, "StartAI", 0, 6, 2, gameLogic.SetAIStart);

@@ -163,8 +163,8 @@ public class AIBuildGrid : MonoBehaviour {
                         i.transform.Find("Sprite").GetComponent<SpriteRenderer>().color = invisibleCol;
                         i.gameObject.transform.Find("RoomCollection/LinkLeft").GetComponent<SpriteRenderer>().sprite = BuildingGridLogic.buildGridLogic.RandomizeSprite(RoomType.pathLeft);
                         i.gameObject.transform.Find("RoomCollection/LinkLeft").gameObject.SetActive(true);
-                        activeCell.cell.transform.Find("RoomCollection/NavPoints").GetComponent<NavPointManager>().LinkRoutes(dir, i.gameObject.transform.Find("RoomCollection/NavPoints").GetComponent<NavPointManager>());
-                        i.gameObject.transform.Find("RoomCollection/NavPoints").GetComponent<NavPointManager>().AddNeighbour(dir, activeCell.cell.transform.Find("RoomCollection/NavPoints").GetComponent<NavPointManager>());
+                        activeCell.cell.transform.Find("RoomCollection/NavPoints").GetComponent<NavPointManager>().LinkRoutes(Direction.isRight, i.gameObject.transform.Find("RoomCollection/NavPoints").GetComponent<NavPointManager>());
+                        i.gameObject.transform.Find("RoomCollection/NavPoints").GetComponent<NavPointManager>().AddNeighbour(Direction.isRight, activeCell.cell.transform.Find("RoomCollection/NavPoints").GetComponent<NavPointManager>());
                         activeCell.cell.transform.Find("RoomCollection/LinkRight").gameObject.SetActive(true);
                     }
                     else if (dir == Direction.isRight)
@@ -172,8 +172,8 @@ public class AIBuildGrid : MonoBehaviour {
                         i.transform.Find("Sprite").GetComponent<SpriteRenderer>().color = invisibleCol;
                         i.gameObject.transform.Find("RoomCollection/LinkRight").GetComponent<SpriteRenderer>().sprite = BuildingGridLogic.buildGridLogic.RandomizeSprite(RoomType.pathRight);
                         i.gameObject.transform.Find("RoomCollection/LinkRight").gameObject.SetActive(true);
-                        activeCell.cell.transform.Find("RoomCollection/NavPoints").GetComponent<NavPointManager>().LinkRoutes(dir, i.gameObject.transform.Find("RoomCollection/NavPoints").GetComponent<NavPointManager>());
-                        i.gameObject.transform.Find("RoomCollection/NavPoints").GetComponent<NavPointManager>().AddNeighbour(dir, activeCell.cell.transform.Find("RoomCollection/NavPoints").GetComponent<NavPointManager>());
+                        activeCell.cell.transform.Find("RoomCollection/NavPoints").GetComponent<NavPointManager>().LinkRoutes(Direction.isLeft, i.gameObject.transform.Find("RoomCollection/NavPoints").GetComponent<NavPointManager>());
+                        i.gameObject.transform.Find("RoomCollection/NavPoints").GetComponent<NavPointManager>().AddNeighbour(Direction.isLeft, activeCell.cell.transform.Find("RoomCollection/NavPoints").GetComponent<NavPointManager>());
                         activeCell.cell.transform.Find("RoomCollection/LinkLeft").gameObject.SetActive(true);
                     }
 

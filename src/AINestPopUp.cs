@@ -261,6 +261,10 @@ public class AINestPopUp : MonoBehaviour
 
         //remove ai from list
         AIController.instance.DestroyAI(currentAI);
+        //close panel
+        destroyPanel.SetActive(false);
+        //lock
+        LockOptions();
     }
 
     //Attack setup
@@ -412,10 +416,11 @@ public class AINestPopUp : MonoBehaviour
 
     /// <summary>
     /// Besides dropping the cached targets, removes the spawned ants and the built rooms of the
-    /// view.
+    /// view and closes its live fight popup.
     /// </summary>
     public void ClearObject()
     {
+        attackResolvePanel.gameObject.SetActive(false);
         currentTile = null;
         currentAI = null;
         GUILink.guiLink.antController.RemoveAIAnts();
@@ -426,9 +431,10 @@ public class AINestPopUp : MonoBehaviour
     {
         // A nest attack raises threat by 100, far more than site attacks (25) or captures (15).
         currentAI.Threat += 100;
-        currentTile.SoldiersOnTile = selectedAmountOfSoldiers;
+        currentTile.SoldiersOnTile += selectedAmountOfSoldiers;
+        currentTile.IsDone = false;
         //remove from player ants
-        GameLogic.instance.SoldierAnts -= currentTile.SoldiersOnTile;
+        GameLogic.instance.SoldierAnts -= selectedAmountOfSoldiers;
         currentTile.ChanceOfWinning = kill_chanceOfWinning;
 
         currentTile.EnableAntSprite("Soldiers");

@@ -239,7 +239,7 @@ public class BuildLogic : MonoBehaviour {
 					// back 5.
 					gameLink.WorkerAnts += 5;
 					eventTextHandler.BuildEvent (0);
-				}else {
+				}else if (!cheater) {
 					eventTextHandler.BuildEvent (5);
 				}
 				// Runs on the finishing turn too, so a finished room ends at 0 and is skipped from

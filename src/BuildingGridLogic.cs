@@ -293,8 +293,8 @@ public class BuildingGridLogic : GridBehaviour<RectPoint>
                         targetTile.gameObject.transform.Find("RoomCollection/LinkLeft").gameObject.SetActive(true);
 
                         // Create waypoints
-                        tile.gameObject.transform.Find("RoomCollection/NavPoints").GetComponent<NavPointManager>().LinkRoutes(dir, targetTile.gameObject.transform.Find("RoomCollection/NavPoints").GetComponent<NavPointManager>());
-                        targetTile.gameObject.transform.Find("RoomCollection/NavPoints").GetComponent<NavPointManager>().AddNeighbour(dir, tile.gameObject.transform.Find("RoomCollection/NavPoints").GetComponent<NavPointManager>());
+                        tile.gameObject.transform.Find("RoomCollection/NavPoints").GetComponent<NavPointManager>().LinkRoutes(Direction.isRight, targetTile.gameObject.transform.Find("RoomCollection/NavPoints").GetComponent<NavPointManager>());
+                        targetTile.gameObject.transform.Find("RoomCollection/NavPoints").GetComponent<NavPointManager>().AddNeighbour(Direction.isRight, tile.gameObject.transform.Find("RoomCollection/NavPoints").GetComponent<NavPointManager>());
                         tile.gameObject.transform.Find("RoomCollection/LinkRight").gameObject.SetActive(true);
                     }
                     else if (dir == Direction.isRight)
@@ -305,8 +305,8 @@ public class BuildingGridLogic : GridBehaviour<RectPoint>
                         targetTile.gameObject.transform.Find("RoomCollection/LinkRight").gameObject.SetActive(true);
 
                         // Create waypoints
-                        tile.gameObject.transform.Find("RoomCollection/NavPoints").GetComponent<NavPointManager>().LinkRoutes(dir, targetTile.gameObject.transform.Find("RoomCollection/NavPoints").GetComponent<NavPointManager>());
-                        targetTile.gameObject.transform.Find("RoomCollection/NavPoints").GetComponent<NavPointManager>().AddNeighbour(dir, tile.gameObject.transform.Find("RoomCollection/NavPoints").GetComponent<NavPointManager>());
+                        tile.gameObject.transform.Find("RoomCollection/NavPoints").GetComponent<NavPointManager>().LinkRoutes(Direction.isLeft, targetTile.gameObject.transform.Find("RoomCollection/NavPoints").GetComponent<NavPointManager>());
+                        targetTile.gameObject.transform.Find("RoomCollection/NavPoints").GetComponent<NavPointManager>().AddNeighbour(Direction.isLeft, tile.gameObject.transform.Find("RoomCollection/NavPoints").GetComponent<NavPointManager>());
                         tile.gameObject.transform.Find("RoomCollection/LinkLeft").gameObject.SetActive(true);
                     }
                     targetTile.gameObject.transform.Find("Sprite").GetComponent<SpriteRenderer>().color = invisibleCol;

@@ -75,8 +75,8 @@ public class ErrorPopUpControl : MonoBehaviour {
                 break;
         }
 
-        // Each call starts its own two-second timer, so a second popup inside that window is
-        // closed early by the first timer.
+        // A new message restarts the two-second timer.
+        StopAllCoroutines();
         StartCoroutine(ClosePopup());
     }
 

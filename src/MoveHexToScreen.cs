@@ -7,19 +7,17 @@ using System;
 /// </summary>
 public class MoveHexToScreen : MonoBehaviour
 {
-    Transform mainPosition;
+    Vector3 mainPosition;
     float speed = 1f;
     float amount = 1f;
     public int factor = 3;
     void Start()
     {
-        mainPosition = transform;
+        mainPosition = transform.position;
     }
      void Update() {
 
-        transform.position = mainPosition.position;
-        // mainPosition is this same transform, so each frame's offset starts from the last frame's
-        // jittered position.
-        transform.position = mainPosition.position + UnityEngine.Random.insideUnitSphere * 0.25f;
+        transform.position = mainPosition;
+        transform.position = mainPosition + UnityEngine.Random.insideUnitSphere * 0.25f;
     }
 }

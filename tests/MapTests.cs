@@ -11,6 +11,20 @@ public class MapTests
     }
 
     [Fact]
+    public void TheMapShowsOnlyTheTilesInTheCamerasView()
+    {
+        Play p = new Play(1).Start().Do("click ToMap");
+        Assert.NotNull(Line(p, "15 8"));
+        p.Do("drag 3000 0");
+        Assert.Null(Line(p, "15 8"));
+        Assert.StartsWith("Tile 15 8 is not in view.", p.Host.Execute("tile 15 8"));
+        p.Do("drag -3000 0", "slide CameraAngle 41");
+        Assert.Null(Line(p, "15 8"));
+        p.Do("slide CameraAngle 5", "tile 15 8");
+        Assert.NotNull(Line(p, "15 8"));
+    }
+
+    [Fact]
     public void ExploringDiscoversTheTileAndRevealsItsNeighbours()
     {
         Play p = new Play(1).Start().Do("click ToMap", "key f10");

@@ -14,7 +14,7 @@ public class MenuTests
     [Fact]
     public void MainMenuSlidersSetTheNewGame()
     {
-        Play play = new Play(2).Do("slide StartWorkers 35", "slide StartCHD 150", "slide StartProtein 60", "slide StartMaterial 3", "slide StartAI 3");
+        Play play = new Play(2).Do("slide StartWorkers 35", "slide StartCHD 200", "slide StartProtein 60", "slide StartMaterial 3", "slide StartAI 3");
         Assert.Equal("35", play.Text("StartWorkersValue"));
         Assert.Equal("3", play.Text("StartAIValue"));
         play.Start().NextTurns(1);
@@ -158,9 +158,9 @@ public class MenuTests
     }
 
     [Fact]
-    public void InterstitialPlaysOnlyWhenReadyAfterThreeMinutes()
+    public void InterstitialPlaysOnlyWhenReadyAfterThreeMinutesOfPlay()
     {
-        Play play = new Play().Start();
+        Play play = new Play().Do("wait 200").Start();
         Advertisement.SetReadyForTest(true, ShowResult.Finished);
         play.NextTurns(1);
         Assert.DoesNotContain("Advertisement shown", Engine.Log);

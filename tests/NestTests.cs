@@ -54,6 +54,22 @@ public class NestTests
     }
 
     [Fact]
+    public void ANewRoomsAntRoutesLeaveOnTheSideOfItsPath()
+    {
+        Play p = WithMaterial(1, 20);
+        p.Do("click Build", "cell 5 4", "click BuildWorkerRoom", "click BuildDone").NextTurns(2);
+        NavPointManager room = Nav("5 4"), storage = Nav("6 4");
+        Assert.Equal(new[] { false, true, false, false }, room.availableRoutes);
+        Assert.Equal(new[] { false, false, true, true }, storage.availableRoutes);
+        Assert.Same(storage, room.CreateExitRoute().nextBase);
+    }
+
+    static NavPointManager Nav(string cell)
+    {
+        return BuildingGridLogic.buildGridLogic.transform.Find(cell + "/RoomCollection/NavPoints").GetComponent<NavPointManager>();
+    }
+
+    [Fact]
     public void LarvaHatchIntoWorkersSoldiersAndDronesOnceTheirBarracksStand()
     {
         Play p = WithMaterial(1, 60);
@@ -232,7 +248,7 @@ public class NestTests
     [Fact]
     public void RoomCostsErrorsRewardsAndEffects()
     {
-        Play p = WithMaterial(1, 100);
+        Play p = WithMaterial(2, 100);
         p.Do("click Build", "cell 5 4");
         Assert.Equal("Lice", Error(p, "click BuildLiceFarm"));
         Assert.Equal("Mushrooms", Error(p, "click BuildMushroomFarm"));
@@ -258,6 +274,7 @@ public class NestTests
         Assert.Equal("0", p.Text("Lice"));
         p.NextTurns(2);
         Assert.Equal("80", p.Text("Workers").Split('/')[1]);
+        Assert.Equal("Construction: A new room was built", p.Text("BuildingText"));
         p.NextTurns(2);
         Assert.Equal("30/80", p.Text("Workers"));
         int carbon = G.FoodCarbon, protein = G.FoodProtein;

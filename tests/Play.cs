@@ -32,7 +32,7 @@ public class Play
         {
             Screen = Host.Execute(command);
             Assert.True(Engine.Errors.Count == 0, command + " raised " + string.Join("\n", Engine.Errors));
-            Assert.False(Screen.StartsWith("No ") || Screen.StartsWith("usage") || Screen.Contains(" is not shown."), command + ": " + Screen.Split('\n')[0]);
+            Assert.False(Screen.StartsWith("No ") || Screen.StartsWith("usage") || Screen.Contains(" is not shown.") || Screen.Contains(" is not in view."), command + ": " + Screen.Split('\n')[0]);
         }
         return this;
     }
@@ -62,6 +62,18 @@ public class Play
     public bool Shows(string name)
     {
         return Engine.Objects.Any(go => go.name == name && go.activeInHierarchy);
+    }
+
+    // Clicks the map tile, first dragging the map to bring it into view when it is not.
+    public Play Click(Tile tile)
+    {
+        Camera cam = Host.Scene.mapCamera.GetComponent<Camera>();
+        Vector3 s = cam.WorldToScreenPoint(tile.transform.position);
+        if (s.x < 0 || s.x > cam.pixelWidth || s.y < 0 || s.y > cam.pixelHeight)
+        {
+            Do(FormattableString.Invariant($"drag {cam.pixelWidth / 2 - s.x} {cam.pixelHeight / 2 - s.y}"));
+        }
+        return Do("tile " + tile.name);
     }
 
     public Tile Tile(string name)

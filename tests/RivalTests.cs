@@ -29,13 +29,18 @@ public class RivalTests
         {
             play.Do("click ToMap");
         }
-        play.Do("tile " + nest.name, "click NestAttack");
+        play.Click(nest).Do("click NestAttack");
         for (int i = 0; i < plus; i++)
         {
             play.Do("click NestKillPlus");
         }
         play.Do("click NestKillSend").NextTurns(1);
         return nest;
+    }
+
+    static NavPointManager Nav(string cell)
+    {
+        return AIBuildGrid.instance.transform.Find(cell + "/RoomCollection/NavPoints").GetComponent<NavPointManager>();
     }
 
     [Fact]
@@ -88,16 +93,17 @@ public class RivalTests
     public void AttackedRivalSiteIsSettledAndTheSurvivorsComeHome()
     {
         Play play = Game(1, 40).NextTurns(1);
+        GameLogic.instance.soldierStrength = 1000;
         Tile site = Site();
         AI ai = AIController.instance.GetAIColonyDescribtion(site.AiID);
         int rivalWorkers = ai.TotalWorkers;
-        play.Do("click ToMap", "tile " + site.name, "click AIAttack", "click AIKillPlus", "click AIKillPlus", "click AIKillMinus");
+        play.Do("click ToMap").Click(site).Do("click AIAttack", "click AIKillPlus", "click AIKillPlus", "click AIKillMinus");
         Assert.Equal("10", play.Text("AIKillAmount"));
         play.Do("click AIKillSend").NextTurns(1);
         Assert.Equal(30, GameLogic.instance.SoldierAnts);
         Assert.Contains("[fight]", play.Screen);
 
-        play.Do("tile " + site.name);
+        play.Click(site);
         Assert.StartsWith("Victory! / ", play.Text("LiveFightResult"));
         int dead = GameLogic.instance.DeadSoldierAnts;
         Assert.True(ai.TotalWorkers < rivalWorkers);
@@ -114,7 +120,7 @@ public class RivalTests
         Tile site = Site();
         AI ai = AIController.instance.GetAIColonyDescribtion(site.AiID);
         int idle = ai.WorkerAnts, onSite = site.AIWorkersOnTile;
-        play.Do("click ToMap", "tile " + site.name, "click AIScare");
+        play.Do("click ToMap").Click(site).Do("click AIScare");
         Assert.Equal((onSite / 5).ToString(), play.Text("ScareSoldiers"));
         play.Do("click ScareSend").NextTurns(1);
         Assert.Equal(30, GameLogic.instance.SoldierAnts);
@@ -126,7 +132,7 @@ public class RivalTests
         Tile other = Site();
         int workers = GameLogic.instance.WorkerAnts;
         GameLogic.instance.WorkerAnts = 0;
-        play.Do("tile " + other.name, "click AICapture");
+        play.Click(other).Do("click AICapture");
         Assert.Contains("[CaptureSend: Not enough Workers (locked)]", play.Screen);
         GameLogic.instance.WorkerAnts = workers;
         play.Do("click CaptureBack", "click AICapture", "click CaptureSend");
@@ -144,8 +150,12 @@ public class RivalTests
         AI ai = AIController.instance.ActiveAIs[0];
         Tile nest = ai.aiNest.GetComponent<Tile>();
         nest.DiscoverTile(1);
-        play.Do("click ToMap", "tile " + nest.name);
+        ai.roomList.RemoveRange(3, ai.roomList.Count - 3);
+        play.Do("click ToMap").Click(nest);
         Assert.Equal("Rival nest", play.Screen.Split('\n')[0].Trim('=', ' '));
+        // The soldier room 6 4 lies left of the food storage 7 4, which lies above the queen.
+        Assert.Equal(new[] { false, true, false, false }, Nav("6 4").availableRoutes);
+        Assert.Equal(new[] { false, false, true, true }, Nav("7 4").availableRoutes);
         Assert.Equal(ai.AiName + " Ant Colony", play.Text("NestName"));
         Assert.Equal(ai.TotalSoldiers + "/" + ai.soldierAntsMax, play.Text("NestSoldiers"));
         Assert.Contains("que", play.Screen.Substring(play.Screen.IndexOf("rival nest")));
@@ -153,7 +163,7 @@ public class RivalTests
         play.Do("click NestBack");
 
         AttackNest(play, 7);
-        play.Do("tile " + nest.name);
+        play.Click(nest);
         Assert.StartsWith("Victory!", play.Text("LiveFightResult"));
         Assert.Equal("0/" + ai.soldierAntsMax, play.Text("NestSoldiers"));
         Assert.Equal("3", play.Text("NestTurnCounter"));
@@ -166,18 +176,18 @@ public class RivalTests
         play.NextTurns(1);
         Assert.Equal(harvest / 5, ai.PerTurnCHDIncome);
         Assert.Equal(11, ai.EnlsavedTimer);
-        play.Do("tile " + nest.name);
+        play.Click(nest);
         Assert.Equal((harvest / 5).ToString(), play.Text("NestCHDIncome"));
     }
 
     [Fact]
-    public void WonNestGivesFoodOnceAndDestroyReturnsTheSoldiersOnce()
+    public void WonNestGivesFoodOnceASecondAttackKeepsTheSurvivorsAndDestroyReturnsThemOnce()
     {
         Play play = Game(5, 60).NextTurns(1);
+        GameLogic.instance.soldierStrength = 1000;
         Tile nest = AttackNest(play, 7);
-        int soldiers = GameLogic.instance.SoldierAnts;
-        play.Do("tile " + nest.name, "click LiveFightClose");
-        int dead = GameLogic.instance.DeadSoldierAnts, survivors = nest.SoldiersOnTile, carbon = GameLogic.instance.FoodCarbon;
+        play.Click(nest).Do("click LiveFightClose");
+        int dead = GameLogic.instance.DeadSoldierAnts, carbon = GameLogic.instance.FoodCarbon;
         AI ai = AIController.instance.FindAIByTile(nest.name);
         int rivalCarbon = ai.CHD;
 
@@ -186,18 +196,22 @@ public class RivalTests
         Assert.Equal("The fight is over. / Your soldiers come home next turn.", play.Text("LiveFightResult"));
         Assert.Equal(dead, GameLogic.instance.DeadSoldierAnts);
         Assert.Contains("[NestAttack: Attack]", play.Screen);
-        play.Do("click LiveFightClose", "click NestBack").NextTurns(1);
-        Assert.Equal(soldiers + survivors, GameLogic.instance.SoldierAnts);
 
-        soldiers = GameLogic.instance.SoldierAnts;
-        AttackNest(play, 7);
-        play.Do("tile " + nest.name, "click LiveFightClose");
-        survivors = nest.SoldiersOnTile;
+        // The second attack joins the survivors on the tile and is fought the next turn.
+        int survivors = nest.SoldiersOnTile;
+        play.Do("click LiveFightClose", "click NestAttack", "click NestKillSend").NextTurns(1);
+        Assert.Equal(survivors + 5, nest.SoldiersOnTile);
+        play.Click(nest);
+        Assert.StartsWith("Victory!", play.Text("LiveFightResult"));
+        play.Do("click LiveFightClose");
         play.Do("click NestDestroy", "click DestroyConfirm");
-        Assert.Equal(soldiers - (40 - survivors), GameLogic.instance.SoldierAnts);
+        Assert.Equal(60, GameLogic.instance.SoldierAnts + GameLogic.instance.DeadSoldierAnts);
         Assert.DoesNotContain(ai, AIController.instance.ActiveAIs);
-        play.Do("click DestroyCancel", "click NestBack").NextTurns(1);
-        Assert.Equal(soldiers - (40 - survivors), GameLogic.instance.SoldierAnts);
+        Assert.False(play.Shows("NestDestroyPanel"));
+        Assert.Contains("[NestTakeFood: Take food (locked)]", play.Screen);
+        Assert.Contains("[NestEnslave: Enslave (locked)]", play.Screen);
+        play.Do("click NestBack").NextTurns(1);
+        Assert.Equal(60, GameLogic.instance.SoldierAnts + GameLogic.instance.DeadSoldierAnts);
         Assert.Equal(TileState.AINestDestroyed, nest.tileState);
         Assert.Contains("tile " + nest.name + " (AINestDestroyed): Ant Colony / destroyed", play.Screen);
     }
@@ -208,7 +222,7 @@ public class RivalTests
         Play play = Game(2, 4);
         Tile nest = AIController.instance.ActiveAIs[0].aiNest.GetComponent<Tile>();
         nest.DiscoverTile(1);
-        play.Do("click ToMap", "tile " + nest.name, "click NestAttack");
+        play.Do("click ToMap").Click(nest).Do("click NestAttack");
         Assert.Contains("[NestKillSend: Not enough Soldiers (locked)]", play.Screen);
         Assert.Contains("[NestKillPlus: +5 (locked)]", play.Screen);
         play.Do("click NestKillBack", "click NestBack");
@@ -216,11 +230,13 @@ public class RivalTests
         GameLogic.instance.SoldierAnts = 5;
         AIController.instance.ActiveAIs[0].TotalSoldiers = 30;
         AttackNest(play, 0);
-        play.Do("tile " + nest.name);
+        play.Click(nest);
         Assert.Equal("Defeat! / 5 Soldiers died", play.Text("LiveFightResult"));
         Assert.False(nest.antsprite.enabled);
         Assert.Contains("[NestEnslave: Enslave (locked)]", play.Screen);
-        play.Do("click LiveFightClose", "click NestBack").NextTurns(1);
+        play.Do("click NestBack");
+        Assert.False(play.Shows("LiveFightPopup"));
+        play.NextTurns(1);
         Assert.Equal(0, GameLogic.instance.SoldierAnts);
         Assert.Equal(5, GameLogic.instance.DeadSoldierAnts);
     }

@@ -140,9 +140,9 @@ public class TurnTests
 
     // Job 21
     [Fact]
-    public void ErrorPopupClosesItselfAfterTwoSeconds()
+    public void ErrorPopupClosesItselfTwoSecondsAfterTheLastMessage()
     {
-        Play play = new Play(8).Do("slide StartProtein 10").Start().Do("click LayEggs", "click LayEggs", "click LayEggs");
+        Play play = new Play(8).Do("slide StartProtein 10").Start().Do("click LayEggs", "click LayEggs", "click LayEggs", "click LayEggs");
         Assert.Equal("Proteins", play.Text("ErrorResource"));
         play.Do("wait 0.5");
         Assert.True(play.Shows("ErrorPopup"));

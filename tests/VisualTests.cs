@@ -29,7 +29,7 @@ public class VisualTests
         Assert.Equal(new Vector3(2434, 1400, 0), cam.position);
         p.Do("slide CameraAngle 30");
         Assert.Equal(330f, cam.eulerAngles.x, 2);
-        p.Do("tile 14 7", "key right", "drag 100 0");
+        p.Do("slide CameraAngle 5", "tile 14 7", "key right", "drag 100 0");
         Assert.Equal(new Vector3(2434, 1400, 0), cam.position);
         Assert.Contains("MouseDown", Engine.Log);
     }
@@ -102,5 +102,7 @@ public class VisualTests
         Assert.NotEqual(before, Places(harvesters));
         p.Do("tile 14 7", "click SendHome");
         Assert.Empty(With<MapMovement>().Intersect(harvesters));
+        // The jitter stays around its start.
+        Assert.True(Vector3.Distance(jittered, hex.position) <= 0.5f);
     }
 }

@@ -122,8 +122,8 @@ namespace UnityEngine
         }
     }
 
-    // An orthographic camera looking along +z; the screen is pixelWidth x pixelHeight and shows
-    // 2 * orthographicSize world units from bottom to top.
+    // An orthographic camera looking along its forward direction; the screen is pixelWidth x
+    // pixelHeight and shows 2 * orthographicSize world units from bottom to top.
     public class Camera : Behaviour
     {
         public int cullingMask = -1;
@@ -155,22 +155,23 @@ namespace UnityEngine
             get { return 2f * orthographicSize / pixelHeight; }
         }
 
+        // The screen point's z is the distance along the camera's view direction.
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
-            Vector3 cam = transform.position;
-            return new Vector3(cam.x + (position.x - pixelWidth / 2f) * UnitsPerPixel, cam.y + (position.y - pixelHeight / 2f) * UnitsPerPixel, position.z);
+            Vector3 local = new Vector3((position.x - pixelWidth / 2f) * UnitsPerPixel, (position.y - pixelHeight / 2f) * UnitsPerPixel, position.z);
+            return transform.position + transform.rotation * local;
         }
 
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
-            Vector3 cam = transform.position;
-            return new Vector3((position.x - cam.x) / UnitsPerPixel + pixelWidth / 2f, (position.y - cam.y) / UnitsPerPixel + pixelHeight / 2f, position.z - cam.z);
+            Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+            return new Vector3(local.x / UnitsPerPixel + pixelWidth / 2f, local.y / UnitsPerPixel + pixelHeight / 2f, local.z);
         }
 
         public Ray ScreenPointToRay(Vector3 position)
         {
-            Vector3 origin = ScreenToWorldPoint(new Vector3(position.x, position.y, transform.position.z));
-            return new Ray(origin, Vector3.forward);
+            Vector3 origin = ScreenToWorldPoint(new Vector3(position.x, position.y, 0f));
+            return new Ray(origin, transform.rotation * Vector3.forward);
         }
     }
 }
