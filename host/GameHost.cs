@@ -376,7 +376,7 @@ public class GameHost
     }
 
     // Whether the tile's centre lies on the map camera's screen.
-    bool InView(Transform cell)
+    public bool InView(Transform cell)
     {
         Camera cam = Scene.mapCamera.GetComponent<Camera>();
         Vector3 p = cam.WorldToScreenPoint(cell.position);

@@ -58,15 +58,10 @@ public class NestTests
     {
         Play p = WithMaterial(1, 20);
         p.Do("click Build", "cell 5 4", "click BuildWorkerRoom", "click BuildDone").NextTurns(2);
-        NavPointManager room = Nav("5 4"), storage = Nav("6 4");
+        NavPointManager room = Play.Nav(BuildingGridLogic.buildGridLogic, "5 4"), storage = Play.Nav(BuildingGridLogic.buildGridLogic, "6 4");
         Assert.Equal(new[] { false, true, false, false }, room.availableRoutes);
         Assert.Equal(new[] { false, false, true, true }, storage.availableRoutes);
         Assert.Same(storage, room.CreateExitRoute().nextBase);
-    }
-
-    static NavPointManager Nav(string cell)
-    {
-        return BuildingGridLogic.buildGridLogic.transform.Find(cell + "/RoomCollection/NavPoints").GetComponent<NavPointManager>();
     }
 
     [Fact]

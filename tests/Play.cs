@@ -67,13 +67,19 @@ public class Play
     // Clicks the map tile, first dragging the map to bring it into view when it is not.
     public Play Click(Tile tile)
     {
-        Camera cam = Host.Scene.mapCamera.GetComponent<Camera>();
-        Vector3 s = cam.WorldToScreenPoint(tile.transform.position);
-        if (s.x < 0 || s.x > cam.pixelWidth || s.y < 0 || s.y > cam.pixelHeight)
+        if (!Host.InView(tile.transform))
         {
+            Camera cam = Host.Scene.mapCamera.GetComponent<Camera>();
+            Vector3 s = cam.WorldToScreenPoint(tile.transform.position);
             Do(FormattableString.Invariant($"drag {cam.pixelWidth / 2 - s.x} {cam.pixelHeight / 2 - s.y}"));
         }
         return Do("tile " + tile.name);
+    }
+
+    // The ant routes of a room in the nest grid or the rival nest grid.
+    public static NavPointManager Nav(Component grid, string cell)
+    {
+        return grid.transform.Find(cell + "/RoomCollection/NavPoints").GetComponent<NavPointManager>();
     }
 
     public Tile Tile(string name)

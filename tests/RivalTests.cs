@@ -38,11 +38,6 @@ public class RivalTests
         return nest;
     }
 
-    static NavPointManager Nav(string cell)
-    {
-        return AIBuildGrid.instance.transform.Find(cell + "/RoomCollection/NavPoints").GetComponent<NavPointManager>();
-    }
-
     [Fact]
     public void RivalColoniesAreSetOnTheSliderAndHarvestEachTurn()
     {
@@ -154,8 +149,8 @@ public class RivalTests
         play.Do("click ToMap").Click(nest);
         Assert.Equal("Rival nest", play.Screen.Split('\n')[0].Trim('=', ' '));
         // The soldier room 6 4 lies left of the food storage 7 4, which lies above the queen.
-        Assert.Equal(new[] { false, true, false, false }, Nav("6 4").availableRoutes);
-        Assert.Equal(new[] { false, false, true, true }, Nav("7 4").availableRoutes);
+        Assert.Equal(new[] { false, true, false, false }, Play.Nav(AIBuildGrid.instance, "6 4").availableRoutes);
+        Assert.Equal(new[] { false, false, true, true }, Play.Nav(AIBuildGrid.instance, "7 4").availableRoutes);
         Assert.Equal(ai.AiName + " Ant Colony", play.Text("NestName"));
         Assert.Equal(ai.TotalSoldiers + "/" + ai.soldierAntsMax, play.Text("NestSoldiers"));
         Assert.Contains("que", play.Screen.Substring(play.Screen.IndexOf("rival nest")));
