@@ -475,7 +475,7 @@ public class AI
         // that are already taken are skipped.
         while (roomList.Count < 10)
         {
-            int findRoom = Random.Range(0, roomList.Count - 1);
+            int findRoom = Random.Range(0, roomList.Count);
             string temp = AIBuildGrid.instance.GetRandomNeighbor(roomList[findRoom].name);
             if (roomList.Find(i => i.name == temp) ==  null)
             {
@@ -489,7 +489,7 @@ public class AI
         // nest can then have fewer chambers than the caps assume.
         for (int i = 500; i > 0; i--)
         {
-            int findRoom = Random.Range(0, roomList.Count - 1);
+            int findRoom = Random.Range(0, roomList.Count);
             string temp = AIBuildGrid.instance.GetRandomNeighbor(roomList[findRoom].name);
             if (roomList.Find(r => r.name == temp) == null)
             {

@@ -290,7 +290,7 @@ public class AIBuildGrid : MonoBehaviour {
             fname = (names[0] + " " + (names[1]+1).ToString());
             neigbors.Add(fname);
         }
-        int randomnmx = Random.Range(0, neigbors.Count - 1);
+        int randomnmx = Random.Range(0, neigbors.Count);
         return neigbors[randomnmx];
     }
     /// <summary>

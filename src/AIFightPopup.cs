@@ -257,7 +257,8 @@ public class AIFightPopup : MonoBehaviour
     public void Capture()
     {
         //increase AIs threat
-        currentAI.Threat += 15;
+        if (currentAI != null)
+            currentAI.Threat += 15;
         //transfer soldier to tile
         currentTile.SoldiersOnTile = selectedAmountOfSoldiers;
         // The tile's counts are set, not added to, and the player pays exactly what the tile now
@@ -279,12 +280,12 @@ public class AIFightPopup : MonoBehaviour
         //transfer soldier to tile
         currentTile.SoldiersOnTile = selectedAmountOfSoldiers;
         //increase AIs threat
-        currentAI.Threat += 25;
+        if (currentAI != null)
+            currentAI.Threat += 25;
         //remove from player ants
         GameLogic.instance.SoldierAnts -= currentTile.SoldiersOnTile;
 
-        // kill_chanceOfWinning is never written in this class, so the tile receives the field's
-        // inspector or default value, not the slider result.
+        // The tile keeps the slider result in percent.
         currentTile.ChanceOfWinning = kill_chanceOfWinning;
 
 
@@ -371,6 +372,7 @@ public class AIFightPopup : MonoBehaviour
         float result = Mathf.InverseLerp(0f, maxRange, ourResult);
 
         attack_outcome.value = result;
+        kill_chanceOfWinning = (int)(result * 100);
 
         string expectedLoses = "Expected loses: ";
         // Bands of 0.07 around an even share: up to 0.38 sure defeat, then likely defeat,

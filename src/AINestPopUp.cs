@@ -343,6 +343,7 @@ public class AINestPopUp : MonoBehaviour
         float result = Mathf.InverseLerp(0f, maxRange, ourResult);
 
         attack_outcome.value = result;
+        kill_chanceOfWinning = (int)(result * 100);
 
         string expectedLoses = "Expected loses: ";
         if (result <= 0.38f)

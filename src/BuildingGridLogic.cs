@@ -355,36 +355,34 @@ public class BuildingGridLogic : GridBehaviour<RectPoint>
     }
 
     /// <summary>
-    /// Random.Range with float arguments includes its maximum, so the cast index lies in [0,
-    /// Length-1]. The last sprite is drawn only when the roll is exactly Length-1. Unknown types
-    /// fall back to roomBases[0].
+    /// Each sprite of the type's array is equally likely. Unknown types fall back to roomBases[0].
     /// </summary>
     public Sprite RandomizeSprite(RoomType type)
     {
         var sprite = roomBases[0];
         if (type == RoomType.roomBase)
         {
-            sprite = roomBases[(int)Random.Range(0f, roomBases.Length - 1)];
+            sprite = roomBases[Random.Range(0, roomBases.Length)];
         }
         else if (type == RoomType.pathTop)
         {
-            sprite = pathsTop[(int)Random.Range(0f, pathsTop.Length - 1)];
+            sprite = pathsTop[Random.Range(0, pathsTop.Length)];
         }
         else if (type == RoomType.pathBottom)
         {
-            sprite = pathsBottom[(int)Random.Range(0f, pathsBottom.Length - 1)];
+            sprite = pathsBottom[Random.Range(0, pathsBottom.Length)];
         }
         else if (type == RoomType.pathLeft)
         {
-            sprite = pathsLeft[(int)Random.Range(0f, pathsLeft.Length - 1)];
+            sprite = pathsLeft[Random.Range(0, pathsLeft.Length)];
         }
         else if (type == RoomType.pathRight)
         {
-            sprite = pathsRight[(int)Random.Range(0f, pathsRight.Length - 1)];
+            sprite = pathsRight[Random.Range(0, pathsRight.Length)];
         }
         else if (type == RoomType.obstacle)
         {
-            sprite = obstacles[(int)Random.Range(0f, obstacles.Length - 1)];
+            sprite = obstacles[Random.Range(0, obstacles.Length)];
         }
         return sprite;
     }

@@ -86,7 +86,7 @@ public class CamControl : MonoBehaviour
         // The input is negated and then clamped to the range [-41, -5] degrees of pitch. For
         // example, an input of 20 gives -20, and an input of 2 gives -5.
         float negangle = angle * -1f;
-        if(negangle > 5)
+        if(negangle > -5)
         {
             negangle = -5;
         }

@@ -93,8 +93,8 @@ public class DronesTop : MonoBehaviour
 
     /// <summary>
     /// Moves one step left or right from oldIndex at random, bouncing back by two at either end.
-    /// Example with 5 waypoints: from 0 going left gives 1; from 3 going right reaches 4, which is
-    /// not below Count - 1, so it becomes 2. The last waypoint is therefore never returned.
+    /// Example with 5 waypoints: from 0 going left gives 1; from 4 going right reaches 5, which is
+    /// not below Count, so it becomes 3.
     /// </summary>
     public Transform GetNewWaypoint(int oldIndex, bool useslowerwaypoints)
     {
@@ -121,7 +121,7 @@ public class DronesTop : MonoBehaviour
         {
             currentWaypointIndex++;
 
-            if (currentWaypointIndex >= changeWaypoints.Count - 1)
+            if (currentWaypointIndex >= changeWaypoints.Count)
             {
                 currentWaypointIndex -= 2;
             }

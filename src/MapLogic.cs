@@ -807,21 +807,21 @@ public class MapLogic : MonoBehaviour {
 				int tempProt = 0;
 				int tempCarbon = 0;
 				int tempConstruction = 0;
+				bool hadMushroom = curTile.TileHasMushroom;
 				text = "Harvesting";
 				if (curTile.TileContentCarbon > 0) {
 					tempCarbon = curTile.TileContentCarbon;
-					// Each worker takes one unit of every resource per turn, so contents can go
-					// negative and are set to 0 only once all of them are used up.
-					curTile.TileContentCarbon -= curTile.WorkersOnTile;
+					// Each worker takes one unit of every resource per turn, at most what is left.
+					curTile.TileContentCarbon -= Mathf.Min(curTile.WorkersOnTile, curTile.TileContentCarbon);
 				}
 				if (curTile.TileContentProt > 0) {
 					tempProt = curTile.TileContentProt;
-					curTile.TileContentProt -= curTile.WorkersOnTile;
+					curTile.TileContentProt -= Mathf.Min(curTile.WorkersOnTile, curTile.TileContentProt);
 				}
 				if (curTile.TileContentMaterial > 0) {
 				
 				tempConstruction = curTile.TileContentMaterial;
-				curTile.TileContentMaterial -= curTile.WorkersOnTile;
+				curTile.TileContentMaterial -= Mathf.Min(curTile.WorkersOnTile, curTile.TileContentMaterial);
 				}
 
 
@@ -859,7 +859,7 @@ public class MapLogic : MonoBehaviour {
 					gameLink.gameStats.collectedProt += (tempProt - curTile.TileContentProt);
 				gameLink.FoodProtein += (tempProt - curTile.TileContentProt);
 				// Carbon from a tile that still has a mushroom is not credited.
-				if (!curTile.TileHasMushroom) {
+				if (!hadMushroom) {
 					gameLink.FoodCarbon += (tempCarbon - curTile.TileContentCarbon);
 					if(gameLink.gameStats != null)
 						gameLink.gameStats.collectedCHD += (tempCarbon - curTile.TileContentCarbon);

@@ -182,8 +182,7 @@ public class NavPointManager : MonoBehaviour
         int routeMaxLength = UnityEngine.Random.Range(1, 7);
         Transform[] wanderRoute = new Transform[routeMaxLength];
         for (int i = 0; i < routeMaxLength; i ++) {
-            // Index 7 (botLeft) is never chosen, since the int Range excludes 7.
-            wanderRoute[i] = waypoints[UnityEngine.Random.Range(0, 7)];
+            wanderRoute[i] = waypoints[UnityEngine.Random.Range(0, waypoints.Length)];
             // A repeated point becomes centerPoint, and the last point is always centerPoint.
             if (i > 0 && wanderRoute[i - 1] == wanderRoute[i]) {
                 // stop wandering

@@ -142,6 +142,8 @@ public static class SaveLoad
                     {"Saving", true }
                 });
             }
+            else
+                throw;
         }
     }
 
@@ -150,9 +152,11 @@ public static class SaveLoad
         if (File.Exists(Application.persistentDataPath + saveName))
         {
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Open(Application.persistentDataPath + saveName, FileMode.Open);
-            savedGames = (SaveValues)bf.Deserialize(file);
-            file.Close();
+            using(FileStream file = File.Open(Application.persistentDataPath + saveName, FileMode.Open))
+            {
+                savedGames = (SaveValues)bf.Deserialize(file);
+                file.Close();
+            }
 
             ApplyValues();
         }

@@ -43,6 +43,8 @@ public class ScoreSaver : MonoBehaviour
     public bool SaveScore()
     {
         int newScore = gameLink.Score;
+        scoreList.Clear();
+        isHighscore = false;
 
         for (int i = 0; i < 5; i++)
         {

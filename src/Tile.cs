@@ -747,9 +747,8 @@ public class Tile : MonoBehaviour
 			MapLogic.instance.tilesInQueue.Add(this.gameObject);
 		}
 		
-		// This runs for every state, so a tile in the food and enemy branch assigns it twice and
-		// spawns its ants twice.
-		if(AIWorkersOnTile > 0) // if there were aiants on the tile...
+		// The food and enemy branch has assigned it already.
+		if(AIWorkersOnTile > 0 && tileState != TileState.HasFood && tileState != TileState.HasEnemy && tileState != TileState.HasLost && tileState != TileState.AINestexplored) // if there were aiants on the tile...
 		{
 			AIWorkersOnTile = AIWorkersOnTile; // re-assigns the ai workers so their ants are spawned again
 		}

@@ -159,7 +159,7 @@ public class TileContent
 				tileContentProt = 75;
 				GenerateEnemyDifficulty(1);
 				tileHasEnemy = true; }
-			expectedContent = new int[6] { 40, 30, 0, 0, 0, 30 };
+			expectedContent = new int[6] { 40, 0, 0, 0, 0, 60 };
 		}
         else if (tileBiome == "grass3")
         {

@@ -80,6 +80,22 @@ public class MapTests
         Assert.Equal("20/30", p.Text("Workers"));
         Assert.Equal(20, GameLogic.instance.gameStats.collectedCHD);
         Assert.StartsWith("tile 14 7 (forest3): Honey / CHD: 80", Line(p, "14 7"));
+
+        // Ten workers take what is left of the carbon while protein remains.
+        Tile honey = p.Tile("14 7");
+        honey.TileContentCarbon = 3;
+        honey.TileContentProt = 50;
+        p.Do("tile 14 7", "click MapSendWorkerButton").NextTurns(1);
+        Assert.Equal(23, GameLogic.instance.gameStats.collectedCHD);
+        Assert.Equal(0, honey.TileContentCarbon);
+        // A mushroom tile's carbon is not credited, not even in the turn it is cleaned.
+        honey.TileContentProt = 0;
+        honey.TileContentCarbon = 5;
+        honey.TileHasMushroom = true;
+        p.NextTurns(1);
+        Assert.Equal(TileState.Depleted, honey.tileState);
+        Assert.Equal(3, GameLogic.instance.Mushroom);
+        Assert.Equal(23, GameLogic.instance.gameStats.collectedCHD);
     }
 
     [Fact]
@@ -162,6 +178,32 @@ public class MapTests
         p.Do("click LiveFightClose", "click NextTurn");
         Assert.Contains("Area cleaned", Line(p, "16 8"));
         Assert.Equal(0, lice.SoldiersOnTile);
+    }
+
+    [Fact]
+    public void ScoutingChancesMatchWhatEachBiomeHolds()
+    {
+        UnityEngine.Random.InitState(1);
+        foreach (string biome in new[] { "forest", "forest2", "forest3", "grass", "grass2", "grass3", "mountain", "house2wgrain", "housewgrain", "field", "Empty" })
+        {
+            // Carbon, protein, material, lice, mushroom, enemy, as in expectedContent.
+            int[] rolled = new int[6];
+            int[] expected = null;
+            for (int i = 0; i < 1000; i++)
+            {
+                TileContent c = new TileContent(biome, 0, TileState.None);
+                expected = c.expectedContent;
+                int kind = c.tileHasEnemy ? 5 : c.tileHasMushroom ? 4 : c.tileHasLice ? 3 : c.tileContentMaterial > 0 ? 2 : c.tileContentProt > 0 ? 1 : c.tileContentCarbon > 0 ? 0 : -1;
+                if (kind >= 0)
+                {
+                    rolled[kind]++;
+                }
+            }
+            for (int k = 0; k < 6; k++)
+            {
+                Assert.InRange(rolled[k] / 10, expected[k] - 5, expected[k] + 5);
+            }
+        }
     }
 
     [Fact]

@@ -11,6 +11,11 @@ public class MenuTests
         return Application.persistentDataPath + SaveLoad.saveName;
     }
 
+    static int MapAnts()
+    {
+        return Engine.Objects.Count(g => g.GetComponent<MapMovement>() != null);
+    }
+
     [Fact]
     public void MainMenuSlidersSetTheNewGame()
     {
@@ -41,7 +46,10 @@ public class MenuTests
         Assert.Contains("[Load: Load (locked)]", play.Screen);
         play.Do("slide StartMaterial 20", "slide StartWorkers 40").Start()
             .Do("click Build", "cell 5 4", "click BuildCemetery", "cell 5 3", "click BuildMaintenance", "click BuildDone", "click NextTurn", "click NextTurn")
-            .Do("click LayEggs", "click ToMap", "tile 14 8", "click ExploreWorkers", "key escape", "click EscSave");
+            .Do("click LayEggs", "click ToMap", "tile 14 8", "click ExploreWorkers");
+        Tile site = GridBuilder.instance.cellList.Select(c => c.GetComponent<Tile>()).First(t => t.AIHarvest && t.AIWorkersOnTile > 0);
+        site.DiscoverTile(1);
+        play.Do("key escape", "click EscSave");
         GameLogic gl = GameLogic.instance;
         int workers = gl.WorkerAnts, eggs = gl.eggLine.Count, turn = gl.turn;
         string[] rivals = AIController.instance.ActiveAIs.Select(a => a.AiName + a.x + "," + a.y).ToArray();
@@ -56,6 +64,16 @@ public class MenuTests
         Assert.Equal(rivals, AIController.instance.ActiveAIs.Select(a => a.AiName + a.x + "," + a.y).ToArray());
         Assert.Equal(rooms, BuildingGridLogic.buildGridLogic.MBs.Select(m => (int)m.roomType).Distinct().OrderBy(t => t).ToArray());
         Assert.Equal(TileState.Discovering, again.Tile("14 8").tileState);
+
+        // The discovered rival site's ants are spawned once.
+        site = again.Tile(site.name);
+        Assert.Equal(TileState.HasEnemy, site.tileState);
+        int ants = MapAnts();
+        site.GetComponent<MapSpawner>().KillAnts();
+        Engine.FlushDestroyQueue();
+        Assert.True(MapAnts() < ants);
+        site.AIWorkersOnTile = site.AIWorkersOnTile;
+        Assert.Equal(ants, MapAnts());
 
         // The explorers saved on the map come home and the room under construction is finished.
         again.Do("click ToMap").NextTurns(1);
@@ -75,6 +93,11 @@ public class MenuTests
         Assert.StartsWith("The Queen suddenly died /  after 0 years", play.Text("GameOverCause"));
         Assert.Equal(score + " / New Highscore!", play.Text("GameOverScore"));
         Assert.False(File.Exists(SavePath()));
+        // Shown again for a lower score, the screen claims no high score and adds no old entries.
+        GameLogic.instance.Score = 0;
+        GUILink.guiLink.gameOverScreen.SetActive(false);
+        GUILink.guiLink.gameOverScreen.SetActive(true);
+        Assert.Equal("0", play.Text("GameOverScore"));
         play.Do("click GameOverRestart", "click HighScores");
         Assert.Contains("[Load: Load (locked)]", play.Screen);
         Assert.Equal("1: " + score + " Points", play.Text("Score1"));

@@ -112,7 +112,7 @@ public class NestTests
     [Fact]
     public void ReleasedDronesLeaveInFourStagesAndFoundANewColony()
     {
-        Play p = WithMaterial(1, 60);
+        Play p = WithMaterial(3, 60);
         p.Do("click Build", "cell 5 4", "click BuildDroneBarracks", "click BuildDone").NextTurns(2);
         G.FoodProtein = 150;
         G.FoodCarbon = 150;

@@ -67,8 +67,10 @@ public class RivalTests
         Assert.DoesNotContain(starving, AIController.instance.ActiveAIs);
         Assert.Equal(TileState.Forbidden, nest.tileState);
 
+        // The player is kept fed while the rival's drones take their chance.
         for (int i = 0; i < 40 && AIController.instance.ActiveAIs.Count < 2; i++)
         {
+            GameLogic.instance.FoodCarbon = 100;
             play.NextTurns(1);
         }
         AI drones = AIController.instance.ActiveAIs.Last();
@@ -94,7 +96,12 @@ public class RivalTests
         int rivalWorkers = ai.TotalWorkers;
         play.Do("click ToMap").Click(site).Do("click AIAttack", "click AIKillPlus", "click AIKillPlus", "click AIKillMinus");
         Assert.Equal("10", play.Text("AIKillAmount"));
-        play.Do("click AIKillSend").NextTurns(1);
+        float odds = MapLogic.instance.linkToAIFightPopup.attack_outcome.value;
+        play.Do("click AIKillSend");
+        // The tile keeps the odds shown on the slider, in percent.
+        Assert.True(odds > 0.9f);
+        Assert.Equal((int)(odds * 100), site.ChanceOfWinning);
+        play.NextTurns(1);
         Assert.Equal(30, GameLogic.instance.SoldierAnts);
         Assert.Contains("[fight]", play.Screen);
 
@@ -136,12 +143,21 @@ public class RivalTests
         Assert.Matches("captured|Failed", GameHost.Plain(other.transform.Find("TileText").GetComponent<TextMesh>().text));
         play.NextTurns(1);
         Assert.Equal(30, GameLogic.instance.SoldierAnts + GameLogic.instance.DeadSoldierAnts);
+
+        // A site whose colony is gone can still be attacked.
+        Tile orphan = Site();
+        AIController.instance.ActiveAIs.Remove(AIController.instance.GetAIColonyDescribtion(orphan.AiID));
+        int soldiers = GameLogic.instance.SoldierAnts;
+        play.Click(orphan).Do("click AIAttack", "click AIKillSend");
+        Assert.Equal(5, orphan.SoldiersOnTile);
+        Assert.Equal(soldiers - 5, GameLogic.instance.SoldierAnts);
     }
 
     [Fact]
     public void RivalNestIsBeatenThenEnslavedAndPaysAFifthOfEachHarvest()
     {
         Play play = Game(5, 60).NextTurns(1);
+        GameLogic.instance.soldierStrength = 1000;
         AI ai = AIController.instance.ActiveAIs[0];
         Tile nest = ai.aiNest.GetComponent<Tile>();
         nest.DiscoverTile(1);
@@ -173,6 +189,9 @@ public class RivalTests
         Assert.Equal(11, ai.EnlsavedTimer);
         play.Click(nest);
         Assert.Equal((harvest / 5).ToString(), play.Text("NestCHDIncome"));
+
+        // New chambers grow on any free side: the corner cell 0 0 has two.
+        Assert.Equal(2, Enumerable.Range(0, 40).Select(i => AIBuildGrid.instance.GetRandomNeighbor("0 0")).Distinct().Count());
     }
 
     [Fact]

@@ -370,6 +370,11 @@ namespace UnityEngine
             return (int)Math.Ceiling(f);
         }
 
+        public static int Min(int a, int b)
+        {
+            return Math.Min(a, b);
+        }
+
         public static float Clamp(float value, float min, float max)
         {
             return value < min ? min : value > max ? max : value;
