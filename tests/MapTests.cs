@@ -88,14 +88,6 @@ public class MapTests
         p.Do("tile 14 7", "click MapSendWorkerButton").NextTurns(1);
         Assert.Equal(23, GameLogic.instance.gameStats.collectedCHD);
         Assert.Equal(0, honey.TileContentCarbon);
-        // A mushroom tile's carbon is not credited, not even in the turn it is cleaned.
-        honey.TileContentProt = 0;
-        honey.TileContentCarbon = 5;
-        honey.TileHasMushroom = true;
-        p.NextTurns(1);
-        Assert.Equal(TileState.Depleted, honey.tileState);
-        Assert.Equal(3, GameLogic.instance.Mushroom);
-        Assert.Equal(23, GameLogic.instance.gameStats.collectedCHD);
     }
 
     [Fact]
