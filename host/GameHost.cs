@@ -57,8 +57,7 @@ public class GameHost
         try
         {
             message = Run(line.Trim());
-            string verb = line.Trim().Split(' ')[0];
-            if (!Quit && verb.Length > 0 && !verb.StartsWith("#") && verb != "show" && verb != "wait")
+            if (!Quit && !line.Trim().StartsWith("show") && !line.Trim().StartsWith("wait"))
             {
                 Frames(FramesPerCommand);
             }
