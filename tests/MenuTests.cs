@@ -11,11 +11,6 @@ public class MenuTests
         return Application.persistentDataPath + SaveLoad.saveName;
     }
 
-    static int MapAnts()
-    {
-        return Engine.Objects.Count(g => g.GetComponent<MapMovement>() != null);
-    }
-
     [Fact]
     public void MainMenuSlidersSetTheNewGame()
     {
@@ -68,12 +63,12 @@ public class MenuTests
         // The discovered rival site's ants are spawned once.
         site = again.Tile(site.name);
         Assert.Equal(TileState.HasEnemy, site.tileState);
-        int ants = MapAnts();
+        int ants = Play.With<MapMovement>().Count;
         site.GetComponent<MapSpawner>().KillAnts();
         Engine.FlushDestroyQueue();
-        Assert.True(MapAnts() < ants);
+        Assert.True(Play.With<MapMovement>().Count < ants);
         site.AIWorkersOnTile = site.AIWorkersOnTile;
-        Assert.Equal(ants, MapAnts());
+        Assert.Equal(ants, Play.With<MapMovement>().Count);
 
         // The explorers saved on the map come home and the room under construction is finished.
         again.Do("click ToMap").NextTurns(1);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -62,6 +63,12 @@ public class Play
     public bool Shows(string name)
     {
         return Engine.Objects.Any(go => go.name == name && go.activeInHierarchy);
+    }
+
+    // The active scene objects that hold a T.
+    public static List<GameObject> With<T>() where T : Component
+    {
+        return Engine.Objects.Where(g => g.activeInHierarchy && g.GetComponent<T>() != null).ToList();
     }
 
     // Clicks the map tile, first dragging the map to bring it into view when it is not.

@@ -20,8 +20,8 @@ public class RivalTests
         return site;
     }
 
-    // The first rival's nest, explored, then attacked with 5 + 5 x plus soldiers; the turn ends.
-    static Tile AttackNest(Play play, int plus)
+    // The first rival's nest, explored and opened from the map.
+    static Tile OpenNest(Play play)
     {
         Tile nest = AIController.instance.ActiveAIs[0].aiNest.GetComponent<Tile>();
         nest.DiscoverTile(1);
@@ -29,7 +29,15 @@ public class RivalTests
         {
             play.Do("click ToMap");
         }
-        play.Click(nest).Do("click NestAttack");
+        play.Click(nest);
+        return nest;
+    }
+
+    // The first rival's nest, explored, then attacked with 5 + 5 x plus soldiers; the turn ends.
+    static Tile AttackNest(Play play, int plus)
+    {
+        Tile nest = OpenNest(play);
+        play.Do("click NestAttack");
         for (int i = 0; i < plus; i++)
         {
             play.Do("click NestKillPlus");
@@ -159,10 +167,8 @@ public class RivalTests
         Play play = Game(5, 60).NextTurns(1);
         GameLogic.instance.soldierStrength = 1000;
         AI ai = AIController.instance.ActiveAIs[0];
-        Tile nest = ai.aiNest.GetComponent<Tile>();
-        nest.DiscoverTile(1);
         ai.roomList.RemoveRange(3, ai.roomList.Count - 3);
-        play.Do("click ToMap").Click(nest);
+        Tile nest = OpenNest(play);
         Assert.Equal("Rival nest", play.Screen.Split('\n')[0].Trim('=', ' '));
         // The soldier room 6 4 lies left of the food storage 7 4, which lies above the queen.
         Assert.Equal(new[] { false, true, false, false }, Play.Nav(AIBuildGrid.instance, "6 4").availableRoutes);
@@ -234,9 +240,8 @@ public class RivalTests
     public void NestAttackNeedsFiveSoldiersAndALostFightKillsThemAll()
     {
         Play play = Game(2, 4);
-        Tile nest = AIController.instance.ActiveAIs[0].aiNest.GetComponent<Tile>();
-        nest.DiscoverTile(1);
-        play.Do("click ToMap").Click(nest).Do("click NestAttack");
+        Tile nest = OpenNest(play);
+        play.Do("click NestAttack");
         Assert.Contains("[NestKillSend: Not enough Soldiers (locked)]", play.Screen);
         Assert.Contains("[NestKillPlus: +5 (locked)]", play.Screen);
         play.Do("click NestKillBack", "click NestBack");

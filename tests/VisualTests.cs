@@ -6,11 +6,6 @@ using Xunit;
 // What runs each frame (job 25), told by what it moves or changes over frames.
 public class VisualTests
 {
-    static List<GameObject> With<T>() where T : Component
-    {
-        return Engine.Objects.Where(g => g.activeInHierarchy && g.GetComponent<T>() != null).ToList();
-    }
-
     static List<Vector3> Places(List<GameObject> objects)
     {
         return objects.Select(g => g.transform.position).ToList();
@@ -45,7 +40,7 @@ public class VisualTests
         p.Do("click BuildDone");
         Assert.Equal(0, nest.cullingMask & 1 << 10);
 
-        List<GameObject> ants = With<Movement>();
+        List<GameObject> ants = Play.With<Movement>();
         Assert.Equal(20, ants.Count);
         List<Vector3> before = Places(ants);
         p.Do("wait 1");
@@ -78,30 +73,30 @@ public class VisualTests
         Transform hex = Engine.Objects.First(g => g.name == "HexJitter").transform;
         Quaternion turned = sign.rotation;
         Vector3 jittered = hex.position;
-        List<GameObject> others = With<MapMovement>();
+        List<GameObject> others = Play.With<MapMovement>();
         p.Do("tile 14 7", "click ExploreWorkers");
         Assert.NotEqual(turned, sign.rotation);
         Assert.NotEqual(jittered, hex.position);
 
-        List<GameObject> explorers = With<MapMovement>().Except(others).ToList();
+        List<GameObject> explorers = Play.With<MapMovement>().Except(others).ToList();
         Assert.Equal(3, explorers.Count);
         Vector3 tile = p.Tile("14 7").transform.position;
         float far = Vector3.Distance(explorers[0].transform.position, tile);
         p.Do("wait 2");
         Assert.True(Vector3.Distance(explorers[0].transform.position, tile) < far);
         p.Do("wait 15");
-        Assert.Empty(With<MapMovement>().Intersect(explorers));
+        Assert.Empty(Play.With<MapMovement>().Intersect(explorers));
 
         p.Do("click NextTurn", "tile 14 7");
-        others = With<MapMovement>();
+        others = Play.With<MapMovement>();
         p.Do("click MapSendWorkerButton");
-        List<GameObject> harvesters = With<MapMovement>().Except(others).ToList();
+        List<GameObject> harvesters = Play.With<MapMovement>().Except(others).ToList();
         Assert.Equal(5, harvesters.Count);
         List<Vector3> before = Places(harvesters);
         p.Do("wait 1");
         Assert.NotEqual(before, Places(harvesters));
         p.Do("tile 14 7", "click SendHome");
-        Assert.Empty(With<MapMovement>().Intersect(harvesters));
+        Assert.Empty(Play.With<MapMovement>().Intersect(harvesters));
         // The jitter stays around its start.
         Assert.True(Vector3.Distance(jittered, hex.position) <= 0.5f);
     }
