@@ -1,7 +1,7 @@
 using System.Linq;
 using Xunit;
 
-// The hex map (jobs 9-12). With seed 1 the start tiles hold: 14 7 Honey (CHD 100), 16 8 Bug!,
+// The hex map: explore, harvest, fight and scout. With seed 1 the start tiles hold: 14 7 Honey (CHD 100), 16 8 Bug!,
 // 17 8 Mantis!; with seed 2: 13 8 Honeydew (CHD 50), 17 8 Construction Material 10.
 public class MapTests
 {

@@ -11,7 +11,7 @@ public class TurnTests
         return play.Tile(tile).transform.Find("flathex").GetComponent<MeshRenderer>().material.name;
     }
 
-    // Job 3: a turn moves the month on, matures eggs, feeds the ants, decays the nest and reports.
+    // A turn moves the month on, matures eggs, feeds the ants, decays the nest and reports.
     [Fact]
     public void NextTurnMaturesEggsFeedsAntsAndReports()
     {
@@ -106,7 +106,6 @@ public class TurnTests
         Assert.Contains("loneliness", play.Text("GameOverCause"));
     }
 
-    // Job 16
     [Fact]
     public void KillAntsRemovesOneOfEachAndKillingTheQueenEndsTheGame()
     {
@@ -127,7 +126,6 @@ public class TurnTests
         Assert.StartsWith("The Queen suddenly died", play.Text("GameOverCause"));
     }
 
-    // Job 20
     [Fact]
     public void StatsPanelShowsHatchedAnts()
     {
@@ -138,7 +136,6 @@ public class TurnTests
         Assert.Equal("0", play.Text("StatCHD"));
     }
 
-    // Job 21
     [Fact]
     public void ErrorPopupClosesItselfTwoSecondsAfterTheLastMessage()
     {
@@ -151,7 +148,6 @@ public class TurnTests
         Assert.Null(play.Text("NotEnough"));
     }
 
-    // Job 22
     [Fact]
     public void EscapeOpensTheMenuInGameAndDebugKeysAddAnts()
     {
@@ -165,7 +161,6 @@ public class TurnTests
         Assert.Single(Directory.GetFiles(play.DataDir, "*.png"));
     }
 
-    // Job 23
     [Fact]
     public void EachTutorialIsShownOnce()
     {

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// What runs each frame (job 25), told by what it moves or changes over frames.
+// What runs each frame, told by what it moves or changes over frames.
 public class VisualTests
 {
     static List<Vector3> Places(List<GameObject> objects)
