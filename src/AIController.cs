@@ -57,12 +57,12 @@ public class AIController : MonoBehaviour
         // one is then drawn inside the nest borders, and an existing position is kept as it is.
         if (sx == 0 || sy == 0)
         {
-            bool val = false;
+            bool positionFound = false;
             // Random.Range with ints excludes the upper bound, so x falls in 3..12 and y in 7..23.
             x = UnityEngine.Random.Range(LeftBorderNest, RightBorderNest);
             y = TopBorderNest;
 
-            while (!val)
+            while (!positionFound)
             {
                 y = UnityEngine.Random.Range(TopBorderNest, BottomBorderNest);
 
@@ -70,11 +70,11 @@ public class AIController : MonoBehaviour
                 // nest. Cell names are "row column", so y comes first.
                 if (x >= LeftBorderSafe || x <= RightBorderSafe)
                 {
-                    val = true;
+                    positionFound = true;
                 }
                 else if (y <= TopBorderSafe || y >= BottomBorderSafe)
                 {
-                    val = true;
+                    positionFound = true;
                 }
 
                 foreach (AI k in ActiveAIs)
@@ -83,7 +83,7 @@ public class AIController : MonoBehaviour
                     {
                         if (k.aiNest.name == y + " " + x)
                         {
-                            val = false;
+                            positionFound = false;
                         }
                     }
                 }
@@ -91,11 +91,11 @@ public class AIController : MonoBehaviour
             activeAI.x = x;
             activeAI.y = y;
         }
-        string s = y + " " + x;
+        string cellName = y + " " + x;
 
         foreach (GameObject i in GridBuilder.instance.cellList)
         {
-            if (i.name == s)
+            if (i.name == cellName)
             {
                 return i;
             }
@@ -115,17 +115,17 @@ public class AIController : MonoBehaviour
             new int[]{17,8 },//middle
         };
 
-        bool val = false;
+        bool positionFound = false;
         int randomChoice = 0;
 
 
         // Candidates already taken by another nest are dropped from the list and drawing
         // continues. When none remain, null is returned.
-        while (!val)
+        while (!positionFound)
         {
             randomChoice = UnityEngine.Random.Range(0, enemyNestPositions.Count);
 
-            val = true;
+            positionFound = true;
             foreach (AI k in ActiveAIs)
             {
                 if (k.aiNest != null)
@@ -133,7 +133,7 @@ public class AIController : MonoBehaviour
                     string s = enemyNestPositions[randomChoice][0].ToString() + " " + enemyNestPositions[randomChoice][1].ToString();
                     if (k.aiNest.name == s)
                     {
-                        val = false;
+                        positionFound = false;
                         enemyNestPositions.RemoveAt(randomChoice);
                         Debug.Log("Count: " + enemyNestPositions.Count);
                         break;
@@ -151,11 +151,11 @@ public class AIController : MonoBehaviour
         activeAI.x = enemyNestPositions[randomChoice][1];
         activeAI.y = enemyNestPositions[randomChoice][0];
 
-        string z = activeAI.y + " " + activeAI.x;
+        string cellName = activeAI.y + " " + activeAI.x;
 
         foreach (GameObject i in GridBuilder.instance.cellList)
         {
-            if (i.name == z)
+            if (i.name == cellName)
             {
                 return i;
             }
@@ -174,23 +174,23 @@ public class AIController : MonoBehaviour
         }
         // A negative amount means adding no new colonies and only placing the ones already in the
         // list.
-        int x = (amount < 0) ? ActiveAIs.Count : amount;
+        int targetCount = (amount < 0) ? ActiveAIs.Count : amount;
 
-        // val only turns false when at least one colony was created here. If none were, the
+        // noNewColonies turns false as soon as a colony is created here. If none were, the
         // existing nests are picked again but not turned into nest tiles.
-        bool val = true;
-        while (ActiveAIs.Count < x)
+        bool noNewColonies = true;
+        while (ActiveAIs.Count < targetCount)
         {
-            AI temp = new AI(ActiveAIs.Count,AntRole.standard);
-            val = false;
-            ActiveAIs.Add(temp);
+            AI newAI = new AI(ActiveAIs.Count,AntRole.standard);
+            noNewColonies = false;
+            ActiveAIs.Add(newAI);
         }
         GUILink.guiLink.loadingText.text += "\nAdding AI colonies...";
 
         foreach (AI k in ActiveAIs)
         {
             k.aiNest = PickNest(k, k.x, k.y);
-            if (k.aiNest != null && !val)
+            if (k.aiNest != null && !noNewColonies)
             {
                 k.aiNest.GetComponent<Tile>().TurnIntoAINest(k.id, k.AiName,k.colorIndex);
                 GridBuilder.instance.PlaceAI(k.aiNest, false);
@@ -220,16 +220,16 @@ public class AIController : MonoBehaviour
         }
         if (playerdrones)
         {
-            AI temp = new AI(true);
+            AI newAI = new AI(true);
 
-            temp.aiNest = PickDroneNest(temp);
+            newAI.aiNest = PickDroneNest(newAI);
 
-            if (temp.aiNest != null)
+            if (newAI.aiNest != null)
             {
-                newAIs.Add(temp);
-                temp.aiNest.GetComponent<Tile>().TurnIntoAINest(temp.id, temp.AiName, temp.colorIndex);
-                GridBuilder.instance.PlaceAI(temp.aiNest, false);
-                temp.aiNest.GetComponent<Tile>().DiscoverTile(1);
+                newAIs.Add(newAI);
+                newAI.aiNest.GetComponent<Tile>().TurnIntoAINest(newAI.id, newAI.AiName, newAI.colorIndex);
+                GridBuilder.instance.PlaceAI(newAI.aiNest, false);
+                newAI.aiNest.GetComponent<Tile>().DiscoverTile(1);
             }
             else
             {
@@ -241,15 +241,15 @@ public class AIController : MonoBehaviour
         }
         else
         {
-            AI temp = new AI(ActiveAIs.Count, aRole);
+            AI newAI = new AI(ActiveAIs.Count, aRole);
 
-            temp.aiNest = PickNest(temp, temp.x, temp.y);
+            newAI.aiNest = PickNest(newAI, newAI.x, newAI.y);
 
-            if (temp.aiNest != null)
+            if (newAI.aiNest != null)
             {
-                newAIs.Add(temp);
-                temp.aiNest.GetComponent<Tile>().TurnIntoAINest(temp.id, temp.AiName, temp.colorIndex);
-                GridBuilder.instance.PlaceAI(temp.aiNest, false);
+                newAIs.Add(newAI);
+                newAI.aiNest.GetComponent<Tile>().TurnIntoAINest(newAI.id, newAI.AiName, newAI.colorIndex);
+                GridBuilder.instance.PlaceAI(newAI.aiNest, false);
             }
             else
             {
@@ -302,9 +302,9 @@ public class AIController : MonoBehaviour
             {
                 // Each colony gets one harvest or fight attempt per 50 workers, with at least one.
                 // For example, 120 workers give 2 attempts. This only happens on turns 1 to 10.
-                int aiswarmingtreshhold = (int)(k.TotalWorkers / 50);
-                aiswarmingtreshhold = (aiswarmingtreshhold <= 0) ? 1 : aiswarmingtreshhold;
-                for (int i = 0; i < aiswarmingtreshhold; i++)
+                int harvestAttempts = (int)(k.TotalWorkers / 50);
+                harvestAttempts = (harvestAttempts <= 0) ? 1 : harvestAttempts;
+                for (int i = 0; i < harvestAttempts; i++)
                 {
                     // Food counts as short when CHD is below three per worker plus one per
                     // soldier. A harvest returns the squared distance to the chosen tile, so
@@ -383,10 +383,10 @@ public class AIController : MonoBehaviour
     //returns aioverride
     string AITurnOnTiles()
     {
-        string s = null;
+        string attackReport = null;
 
-        int deadsoldiers = 0;
-        bool test = false;
+        int deadWorkers = 0;
+        bool workersAttacked = false;
 
         foreach (GameObject k in GridBuilder.instance.cellList)
         {
@@ -527,8 +527,8 @@ public class AIController : MonoBehaviour
                     GameLogic.instance.DeadWorkerAnts += randomChange;
                     tile.WorkersOnTile -= randomChange;
                     GameLogic.instance.WorkerAnts += tile.WorkersOnTile;
-                    deadsoldiers += randomChange;
-                    test = true;
+                    deadWorkers += randomChange;
+                    workersAttacked = true;
 
                     tile.WorkersOnTile = 0;
 
@@ -549,20 +549,20 @@ public class AIController : MonoBehaviour
                 }
             }
         }
-        if (test)
+        if (workersAttacked)
         {
             // The string is shown through Unity's rich text tags and is added to the turn's event
             // text.
-            s = "<color=red>\nYour ants were attacked during harvest " + deadsoldiers + " died</color>";
+            attackReport = "<color=red>\nYour ants were attacked during harvest " + deadWorkers + " died</color>";
         }
 
-        return s;
+        return attackReport;
     }
 
     bool BreakFreeFromBeingEnslaved()
     {
-        int rolACityToBreakFree = UnityEngine.Random.Range(1, 101);
-        if (rolACityToBreakFree <= 10)
+        int breakFreeRoll = UnityEngine.Random.Range(1, 101);
+        if (breakFreeRoll <= 10)
         {
             GameLogic.instance.eventOverride += "\n<color=Red>An Ant Colony rebelled against you!</color>";
             return true;
@@ -887,8 +887,8 @@ public class AIController : MonoBehaviour
         foreach (AI activeAI in ActiveAIs)
         {
             // Tile names are "y x", the same as in PickNest.
-            string b = activeAI.y + " " + activeAI.x;
-            if (b == tileName)
+            string nestName = activeAI.y + " " + activeAI.x;
+            if (nestName == tileName)
             {
                 return activeAI;
             }
@@ -908,19 +908,19 @@ public class AIController : MonoBehaviour
 
     public string GetAllAIs()
     {
-        string x = string.Empty;
+        string idList = string.Empty;
         if (ActiveAIs != null)
         {
             foreach (AI activeAI in ActiveAIs)
             {
-                x += activeAI.id + "\n";
+                idList += activeAI.id + "\n";
             }
         }
         else
         {
-            x = "null";
+            idList = "null";
         }
-        return x;
+        return idList;
     }
     /// <summary>
     /// This clears every tile that carries the colony's id. A live nest tile is turned back into a
