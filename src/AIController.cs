@@ -302,7 +302,7 @@ public class AIController : MonoBehaviour
             {
                 // Each colony gets one harvest or fight attempt per 50 workers, with at least one.
                 // For example, 120 workers give 2 attempts. This only happens on turns 1 to 10.
-                int harvestAttempts = (int)(k.TotalWorkers / 50);
+                int harvestAttempts = k.TotalWorkers / 50;
                 harvestAttempts = (harvestAttempts <= 0) ? 1 : harvestAttempts;
                 for (int i = 0; i < harvestAttempts; i++)
                 {
@@ -735,7 +735,7 @@ public class AIController : MonoBehaviour
     {
         // Workers eat first, one CHD per three workers, rounded down. For example, 10 workers cost
         // 3 CHD. Soldiers are fed only if CHD stays above zero after the workers eat.
-        activeAI.CHD -= (int)(activeAI.TotalWorkers/3);
+        activeAI.CHD -= activeAI.TotalWorkers/3;
         if (activeAI.CHD <= 0)
         {
             // A negative CHD is the shortfall, so three workers are lost per missing unit. CHD of
@@ -757,7 +757,7 @@ public class AIController : MonoBehaviour
         {
             // Soldiers eat at the same rate of one CHD per three, and any shortfall costs three
             // soldiers per missing unit.
-            activeAI.CHD -= (int)(activeAI.TotalSoldiers/3);
+            activeAI.CHD -= activeAI.TotalSoldiers/3;
             if (activeAI.CHD < 0)
             {
                 activeAI.TotalSoldiers += activeAI.CHD * 3;
