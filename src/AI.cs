@@ -300,11 +300,11 @@ public class AI
                     {
                         // With 47 workers, 47 / 10 = 4. A pick from 1 to 3 is then sent as 10, 20
                         // or 30 workers.
-                        int airSwap = WorkerAnts / 10;
-                        airSwap = Random.Range(1, airSwap);
-                        airSwap *= 10;
-                        WorkerAnts -= airSwap;
-                        return airSwap;
+                        int workersSent = WorkerAnts / 10;
+                        workersSent = Random.Range(1, workersSent);
+                        workersSent *= 10;
+                        WorkerAnts -= workersSent;
+                        return workersSent;
                     }
                     else
                     {
@@ -318,17 +318,17 @@ public class AI
             {
                 // In the other mode only a third of the idle workers can be sent. With 30 workers
                 // and 25 food on the tile, 10 workers go.
-                int chdPool = WorkerAnts/3;
+                int workerPool = WorkerAnts/3;
             
-                if (chdPool > chdOnTile)
+                if (workerPool > chdOnTile)
                 {
                     WorkerAnts -= chdOnTile;
                     return chdOnTile;
                 }
                 else
                 {
-                    WorkerAnts -= chdPool;
-                    return chdPool;
+                    WorkerAnts -= workerPool;
+                    return workerPool;
                 }
             }
             
@@ -476,10 +476,10 @@ public class AI
         while (roomList.Count < 10)
         {
             int findRoom = Random.Range(0, roomList.Count);
-            string temp = AIBuildGrid.instance.GetRandomNeighbor(roomList[findRoom].name);
-            if (roomList.Find(i => i.name == temp) ==  null)
+            string neighborName = AIBuildGrid.instance.GetRandomNeighbor(roomList[findRoom].name);
+            if (roomList.Find(i => i.name == neighborName) ==  null)
             {
-                roomList.Add(new AIRoom() { name = temp, rType = (RoomType)Random.Range(0,6) });
+                roomList.Add(new AIRoom() { name = neighborName, rType = (RoomType)Random.Range(0,6) });
             }
         }
     }
@@ -490,10 +490,10 @@ public class AI
         for (int i = 500; i > 0; i--)
         {
             int findRoom = Random.Range(0, roomList.Count);
-            string temp = AIBuildGrid.instance.GetRandomNeighbor(roomList[findRoom].name);
-            if (roomList.Find(r => r.name == temp) == null)
+            string neighborName = AIBuildGrid.instance.GetRandomNeighbor(roomList[findRoom].name);
+            if (roomList.Find(r => r.name == neighborName) == null)
             {
-                roomList.Add(new AIRoom() { name = temp, rType = rType });
+                roomList.Add(new AIRoom() { name = neighborName, rType = rType });
                 return;
             }
         }
