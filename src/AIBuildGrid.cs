@@ -22,7 +22,7 @@ public class AIBuildGrid : MonoBehaviour {
     /// new chamber only to non-obstacle cells already here. Each link is made when the second of
     /// two neighbours is activated, so no order of activation misses a link.
     /// </summary>
-    List<AIBuildCell> MBs = new List<AIBuildCell>();
+    List<AIBuildCell> builtCells = new List<AIBuildCell>();
     void Awake()
     {
         // The grid is used through this static field, set in Awake so that other scripts can reach
@@ -123,18 +123,18 @@ public class AIBuildGrid : MonoBehaviour {
             activeCell.cell.gameObject.transform.Find("RoomCollection/BaseRoom").GetComponent<SpriteRenderer>().sprite = BuildingGridLogic.buildGridLogic.RandomizeSprite(RoomType.obstacle);
             activeCell.cell.gameObject.transform.Find("RoomCollection/BaseRoom").gameObject.SetActive(true);
             activeCell.isObstacle = true;
-            MBs.Add(activeCell);
+            builtCells.Add(activeCell);
             return;
         }
 
         // Each neighbour that is already an active chamber gets a path sprite on its side. Routes
         // are linked in both directions, and this cell's matching link sprite is switched on.
         activeCell.cell.gameObject.transform.Find("Sprite").GetComponent<SpriteRenderer>().color = invisibleCol;
-        List<GameObject> list = GetNeighbors(activeCell.cell);
-        foreach (GameObject i in list)
+        List<GameObject> neighbors = GetNeighbors(activeCell.cell);
+        foreach (GameObject i in neighbors)
         {
             
-            foreach (AIBuildCell cell in MBs)
+            foreach (AIBuildCell cell in builtCells)
             {
                 
                 if (cell.cell.name == i.name && !cell.isObstacle)
@@ -186,12 +186,12 @@ public class AIBuildGrid : MonoBehaviour {
         GUILink.guiLink.antController.AddNewAIPoint(activeCell.cell.transform.Find("RoomCollection/NavPoints").GetComponent<NavPointManager>(), activeCell.cell.transform.Find("RoomCollection/NavPoints/NavCubeCenter").gameObject);
         activeCell.isActive = true;
         activeCell.navPoint = activeCell.cell.transform.Find("RoomCollection/NavPoints").GetComponent<NavPointManager>();
-        MBs.Add(activeCell);
+        builtCells.Add(activeCell);
 
     }
     public void BuildAIRooms (List<AIRoom> rooms)
     {
-        MBs.Clear();
+        builtCells.Clear();
         BuildStartingRooms();
 
         foreach (AIRoom room in rooms)
@@ -347,7 +347,7 @@ public class AIBuildGrid : MonoBehaviour {
         {
             i.gameObject.transform.Find("Sprite").GetComponent<SpriteRenderer>().color = visibleCol;
             newlyVisible.Add(i);
-            foreach (AIBuildCell cell in MBs)
+            foreach (AIBuildCell cell in builtCells)
             {
                 if (cell.cell.name == i.name)
                 {
