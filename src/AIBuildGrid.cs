@@ -290,8 +290,7 @@ public class AIBuildGrid : MonoBehaviour {
             fname = (names[0] + " " + (names[1]+1).ToString());
             neigbors.Add(fname);
         }
-        int randomnmx = Random.Range(0, neigbors.Count);
-        return neigbors[randomnmx];
+        return neigbors[Random.Range(0, neigbors.Count)];
     }
     /// <summary>
     /// Cells are renamed row by row, 14 to a row: the 15th child becomes "0 1". The child order
