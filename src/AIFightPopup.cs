@@ -334,9 +334,9 @@ public class AIFightPopup : MonoBehaviour
     {
         // Reads back the label instead of the field; both hold the same number once the menu is
         // set up.
-        int a = int.Parse(kill_amountOfSoldiers.text);
+        int shownSoldiers = int.Parse(kill_amountOfSoldiers.text);
         //update soldier amount
-        selectedAmountOfSoldiers = a - 5;
+        selectedAmountOfSoldiers = shownSoldiers - 5;
         kill_amountOfSoldiers.text = selectedAmountOfSoldiers.ToString();
 
         //setup buttons
@@ -365,11 +365,9 @@ public class AIFightPopup : MonoBehaviour
         // Indecisive.
         int maxRange = playerResult + aiResult + aiResultWorks;
 
-        int ourResult = playerResult;
-
         // The ratio is the player's share of all strength, from 0 to 1. InverseLerp with a zero
         // range returns 0, which reads as Sure Defeat.
-        float result = Mathf.InverseLerp(0f, maxRange, ourResult);
+        float result = Mathf.InverseLerp(0f, maxRange, playerResult);
 
         attack_outcome.value = result;
         kill_chanceOfWinning = (int)(result * 100);
