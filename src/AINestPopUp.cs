@@ -77,11 +77,11 @@ public class AINestPopUp : MonoBehaviour
             mainPanel.SetActive(false);
             errorPanel.SetActive(true);
 
-            string tile = string.Empty;
+            string tileInfo = string.Empty;
             if (currentTile == null)
-                tile = "Error on tile\n";
+                tileInfo = "Error on tile\n";
             else
-                tile = "Tile: " + currentTile.name + " " + currentTile.SoldiersOnTile;
+                tileInfo = "Tile: " + currentTile.name + " " + currentTile.SoldiersOnTile;
 
             string aiError = string.Empty;
             if (currentAI == null)
@@ -102,7 +102,7 @@ public class AINestPopUp : MonoBehaviour
                 aiError = "AI: " + currentAI.id;
             }
 
-            errorText.text =  tile + aiError + "\nPlease make a screenshot \nand send it to \nsupport@studio.example";
+            errorText.text =  tileInfo + aiError + "\nPlease make a screenshot \nand send it to \nsupport@studio.example";
             return;
         }
 
@@ -337,10 +337,8 @@ public class AINestPopUp : MonoBehaviour
         int aiResultWorks = (aiWorkers * aiStrength) / 4;
         int maxRange = playerResult + aiResult + aiResultWorks;
 
-        int ourResult = playerResult;
-
         // Player strength as a share of the total; the thresholds below match the fight popup.
-        float result = Mathf.InverseLerp(0f, maxRange, ourResult);
+        float result = Mathf.InverseLerp(0f, maxRange, playerResult);
 
         attack_outcome.value = result;
         kill_chanceOfWinning = (int)(result * 100);
@@ -396,9 +394,9 @@ public class AINestPopUp : MonoBehaviour
     public void MinusWasPressed()
     {
         // The label is parsed, so it must always hold a plain integer.
-        int a = int.Parse(kill_amountOfSoldiers.text);
+        int shownSoldiers = int.Parse(kill_amountOfSoldiers.text);
         //update soldier amount
-        selectedAmountOfSoldiers = a - 5;
+        selectedAmountOfSoldiers = shownSoldiers - 5;
         kill_amountOfSoldiers.text = selectedAmountOfSoldiers.ToString();
 
         //setup buttons
