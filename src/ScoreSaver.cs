@@ -14,7 +14,7 @@ public class ScoreSaver : MonoBehaviour
     {
         int newScore = gameLink.Score;
 
-        List<int> scoreList2 = new List<int>();
+        List<int> savedScores = new List<int>();
 
         for (int i = 0; i < 5; i++)
         {
@@ -22,17 +22,17 @@ public class ScoreSaver : MonoBehaviour
 
             if (PlayerPrefs.HasKey("score" + i))
             {
-                scoreList2.Add(PlayerPrefs.GetInt("score" + i));
+                savedScores.Add(PlayerPrefs.GetInt("score" + i));
             }
             else
             {
-                scoreList2.Add(0);
+                savedScores.Add(0);
             }
         }
 
-        scoreList2 = scoreList2.OrderByDescending(p => p).ToList();
+        savedScores = savedScores.OrderByDescending(p => p).ToList();
 
-        if (newScore >= scoreList2[0])
+        if (newScore >= savedScores[0])
         {
             return true;
         }
