@@ -65,14 +65,14 @@ public class BuildLogic : MonoBehaviour {
 		buildingGridLogic.temporaryCell.roomType = selectedRoom;
 		// False when a room-specific check fails. Its error message has already been shown by
 		// then, so the general checks below stay silent.
-		bool cheats = true;
+		bool roomCheckPassed = true;
 		BuildCell cellCache = buildingGridLogic.temporaryCell;
 
 		if (selectedRoom == RoomType.licefarm) {
 			// The threshold checked here (30) is larger than the amount charged below (20 plus the
 			// base 10). Every room-specific charge follows this same pattern.
 			if (guiLink.gameLogic.Lice < 5 || gameLink.ConstructionMaterial < 30) {
-				cheats = false;
+				roomCheckPassed = false;
 				if (guiLink.gameLogic.Lice < 5) {
 					errorMessageHandler.ShowErrorMessage(8);
 				}else{
@@ -82,7 +82,7 @@ public class BuildLogic : MonoBehaviour {
 		}
 		if (selectedRoom == RoomType.mushroomfarm) {
 			if (guiLink.gameLogic.Mushroom < 5 || gameLink.ConstructionMaterial < 30) {
-				cheats = false;
+				roomCheckPassed = false;
 				if (guiLink.gameLogic.Mushroom < 5) {
 					errorMessageHandler.ShowErrorMessage(9);
 				}else{
@@ -92,7 +92,7 @@ public class BuildLogic : MonoBehaviour {
 		}
 		if (selectedRoom == RoomType.guardpost) {
 			if (guiLink.gameLogic.SoldierAnts < 5 || gameLink.ConstructionMaterial < 20) {
-				cheats = false;
+				roomCheckPassed = false;
 				if (guiLink.gameLogic.SoldierAnts < 5) {
 					errorMessageHandler.ShowErrorMessage(4);
 				}else{
@@ -102,13 +102,13 @@ public class BuildLogic : MonoBehaviour {
 		}
 		if (selectedRoom == RoomType.dronebarracks) {
 			if (gameLink.ConstructionMaterial < 40) {
-				cheats = false;
+				roomCheckPassed = false;
 				errorMessageHandler.ShowErrorMessage(7);
 			} 
 		}
 		if (selectedRoom == RoomType.nursery) {
 			if (guiLink.gameLogic.FoodProtein < 20 || gameLink.ConstructionMaterial < 20 || guiLink.gameLogic.FoodCarbon < 20) {
-				cheats = false;
+				roomCheckPassed = false;
 				if (guiLink.gameLogic.FoodProtein < 20) {
 					errorMessageHandler.ShowErrorMessage(5);
 				}else if (guiLink.gameLogic.FoodCarbon < 20) {
@@ -122,7 +122,7 @@ public class BuildLogic : MonoBehaviour {
 		// These use the non-short-circuit &, but every operand is a plain value, so the result is
 		// the same as with &&. The base cost is 10 workers and 10 material, on top of the room's
 		// own cost.
-		if (gameLink.WorkerAnts >= 10 & gameLink.ConstructionMaterial >= 10 & cheats) {
+		if (gameLink.WorkerAnts >= 10 & gameLink.ConstructionMaterial >= 10 & roomCheckPassed) {
 			if (selectedRoom == RoomType.licefarm) {
 				guiLink.gameLogic.Lice -= 5;
 				gameLink.ConstructionMaterial -= 20;
@@ -151,9 +151,9 @@ public class BuildLogic : MonoBehaviour {
 			roomCounter++;
 			eventTextHandler.BuildEvent (5);
 
-		}else if (gameLink.WorkerAnts < 10 & cheats) {
+		}else if (gameLink.WorkerAnts < 10 & roomCheckPassed) {
 			errorMessageHandler.ShowErrorMessage(3);
-		}else if (gameLink.ConstructionMaterial < 10 & cheats) {
+		}else if (gameLink.ConstructionMaterial < 10 & roomCheckPassed) {
 			errorMessageHandler.ShowErrorMessage(7);
 		}
 	}
@@ -186,7 +186,7 @@ public class BuildLogic : MonoBehaviour {
 	/// below zero.
 	/// </summary>
 	private bool CheckIfRoomIsBuild () {
-		bool cheater = false;
+		bool anyRoomFinished = false;
 		foreach (var item in roomsWithCounter) {
 			if (item.turnsUntilFinished > 0) {
 				if (item.turnsUntilFinished <= 1) {
@@ -233,13 +233,13 @@ public class BuildLogic : MonoBehaviour {
 						gameLink.WorkerAnts += 5;
 						gameLink.UpdateNumbers();
 					}
-					cheater = true;
+					anyRoomFinished = true;
 					// Every finished room returns 5 workers, and the room types above add another
 					// 5. A finished nursery gives back 10 workers, while a finished cemetery gives
 					// back 5.
 					gameLink.WorkerAnts += 5;
 					eventTextHandler.BuildEvent (0);
-				}else if (!cheater) {
+				}else if (!anyRoomFinished) {
 					eventTextHandler.BuildEvent (5);
 				}
 				// Runs on the finishing turn too, so a finished room ends at 0 and is skipped from
@@ -254,7 +254,7 @@ public class BuildLogic : MonoBehaviour {
 				}
 			}
 		}
-		return cheater;
+		return anyRoomFinished;
 	}
 
 	/// <summary>
