@@ -69,7 +69,7 @@ public class BuildLogic : MonoBehaviour {
 		BuildCell cellCache = buildingGridLogic.temporaryCell;
 
 		if (selectedRoom == RoomType.licefarm) {
-			// The threshold checked here (30) is larger than the amount charged below (20 plus the
+			// The material threshold checked here (30) equals the amount charged below (20 plus the
 			// base 10). Every room-specific charge follows this same pattern.
 			if (guiLink.gameLogic.Lice < 5 || gameLink.ConstructionMaterial < 30) {
 				roomCheckPassed = false;
