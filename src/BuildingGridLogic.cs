@@ -148,16 +148,16 @@ public class BuildingGridLogic : GridBehaviour<RectPoint>
             // chance, and with 2 free neighbours an obstacle is always placed.
             if (PotentialObstacles.Count >= 2)
             {
-                int randomThingy = Random.Range(0, PotentialObstacles.Count);
-                if (randomThingy <= 1)
+                int obstacleIndex = Random.Range(0, PotentialObstacles.Count);
+                if (obstacleIndex <= 1)
                 {
-                    var tile = Grid[PotentialObstacles[randomThingy]];
+                    var tile = Grid[PotentialObstacles[obstacleIndex]];
                     tile.gameObject.transform.Find("Sprite").GetComponent<SpriteRenderer>().color = invisibleCol;
                     tile.gameObject.transform.Find("RoomCollection/BaseRoom").GetComponent<SpriteRenderer>().sprite = RandomizeSprite(RoomType.obstacle);
                     tile.gameObject.transform.Find("RoomCollection/BaseRoom").gameObject.SetActive(true);
                     // Registered in MBs so later ColorNeighbors calls treat the cell as occupied
                     // and keep it hidden.
-                    MBs.Add(new BuildCell() { mbCell = tile, mbPoint = PotentialObstacles[randomThingy], isObstacle = true, roomType = RoomType.obstacle });
+                    MBs.Add(new BuildCell() { mbCell = tile, mbPoint = PotentialObstacles[obstacleIndex], isObstacle = true, roomType = RoomType.obstacle });
                 }
             }
         }
@@ -247,8 +247,8 @@ public class BuildingGridLogic : GridBehaviour<RectPoint>
         guiLink.UnlockButtons(activeCellPoint.roomType);
 
         // Check for links for new room
-        var neighbor = Grid.GetNeighbors(activeCellPoint.mbPoint);
-        foreach (var point in neighbor)
+        var neighbors = Grid.GetNeighbors(activeCellPoint.mbPoint);
+        foreach (var point in neighbors)
         {
             var targetTile = Grid[point];
             // Obstacles in MBs are skipped, so paths and waypoints only join real rooms.
