@@ -135,8 +135,8 @@ public class BuildingGridLogic : GridBehaviour<RectPoint>
                 {                    
                     // Make tile invisible
                     tile.gameObject.transform.Find("Sprite").GetComponent<SpriteRenderer>().color = invisibleCol;
-                    // Removing while iterating MBs, not PotentialObstacles, so the outer list is
-                    // only changed between iterations.
+                    // Safe inside these loops, which run over neighbors and MBs, not
+                    // PotentialObstacles.
                     PotentialObstacles.Remove(neighbor);
                 }
             }
