@@ -100,8 +100,8 @@ public class GridBuilder : MonoBehaviour
 			
 				// Row spacing of 93.5 is smaller than the column spacing because alternate rows
 				// are offset and overlap.
-				Vector3 initalpos = new Vector3(transform.position.x+(col*323)+newOffset, transform.position.y+(row*93.5f), transform.position.z);
-				GameObject newCell = GameObject.Instantiate(baseCell, initalpos, Quaternion.identity) as GameObject;
+				Vector3 initialPos = new Vector3(transform.position.x+(col*323)+newOffset, transform.position.y+(row*93.5f), transform.position.z);
+				GameObject newCell = GameObject.Instantiate(baseCell, initialPos, Quaternion.identity) as GameObject;
 
 				// ShowSnow identifies the player's nest by this "row col" name, so the format must
 				// not change.
@@ -121,22 +121,22 @@ public class GridBuilder : MonoBehaviour
 	//used to populate the map
 	private void PopulateGrid(bool fromSave)
 	{
-		int lastInstance = 0;
-		int thisInstance = 0;
+		int lastBiomeIndex = 0;
+		int biomeIndex = 0;
 
 	    foreach (GameObject cell in cellList)
 	    {
 	        if (fromSave)
 	        {
-	            thisInstance = cell.GetComponent<Tile>().Content.biomeNr;
+	            biomeIndex = cell.GetComponent<Tile>().Content.biomeNr;
 	        }
 	        else
 	        {
 	            // Rerolls until the biome differs from the previous cell's, so neighbours in list
 	            // order never repeat a biome; with a single biome mesh this loop never ends.
-	            while (lastInstance == thisInstance)
+	            while (lastBiomeIndex == biomeIndex)
 	            {
-	                thisInstance = UnityEngine.Random.Range(0, biomeMeshes.Length);
+	                biomeIndex = UnityEngine.Random.Range(0, biomeMeshes.Length);
 	            }
 	        }
 
@@ -182,11 +182,11 @@ public class GridBuilder : MonoBehaviour
 	            // assignment below then throws.
 	            try
 	            {
-	                biome = GameObject.Instantiate(biomeMeshes[thisInstance], Vector3.zero,
+	                biome = GameObject.Instantiate(biomeMeshes[biomeIndex], Vector3.zero,
 	                    Quaternion.Euler(0, 0, UnityEngine.Random.Range(0f, 360)));
-	                biome.name = biomeMeshes[thisInstance].name;
+	                biome.name = biomeMeshes[biomeIndex].name;
 	                cell.transform.FindChild("flathex").GetComponent<MeshRenderer>().material =
-	                    biomeMaterials[thisInstance];
+	                    biomeMaterials[biomeIndex];
 	            }
 	            catch (IndexOutOfRangeException e)
 	            {
@@ -200,7 +200,7 @@ public class GridBuilder : MonoBehaviour
 
 	        // Stored even for nest tiles so ShowSnow and later conversions can index the biome
 	        // materials.
-	        cell.GetComponent<Tile>().biomeNumber = thisInstance;
+	        cell.GetComponent<Tile>().biomeNumber = biomeIndex;
 	        cell.GetComponent<Tile>().biome = biome;
 
 	        // Content is created only for new maps; saved maps already carry it, including
@@ -214,7 +214,7 @@ public class GridBuilder : MonoBehaviour
 	        biome.SetActive(false);
 
 	        // Remembered for the no-repeat roll on the next cell.
-	        lastInstance = thisInstance;
+	        lastBiomeIndex = biomeIndex;
 	    }
 	}
 
