@@ -65,47 +65,47 @@ public class Ant : MonoBehaviour {
 		int randomSpawn = Random.Range (0, spawn.Count);
 
 		if (role == AntRole.Soldier) {
-			antObjects.Add(Instantiate(guiLink.soldierPrefab, spawn[randomSpawn].spawnObject.transform.position, Quaternion.Euler(270,0,0)) as GameObject);
+			antObjects.Add(Instantiate(guiLink.soldierPrefab, spawn[randomSpawn].spawnObject.transform.position, Quaternion.Euler(270,0,0)));
 			antObjects.Last().GetComponent<Movement>().navPoint = spawn[randomSpawn].navComponent;
 			antObjects.Last().GetComponent<Movement>().navAvailable = true;
 			soldierObjects.Add(antObjects.Last());
 		} else if (role == AntRole.Drone) {
-			antObjects.Add(Instantiate(guiLink.dronePrefab, spawn[randomSpawn].spawnObject.transform.position, Quaternion.Euler(270,0,0)) as GameObject);
+			antObjects.Add(Instantiate(guiLink.dronePrefab, spawn[randomSpawn].spawnObject.transform.position, Quaternion.Euler(270,0,0)));
 			antObjects.Last().GetComponent<Movement>().navPoint = spawn[randomSpawn].navComponent;
 			antObjects.Last().GetComponent<Movement>().navAvailable = true;
 			droneObjects.Add(antObjects.Last());
 		} else if (role == AntRole.Worker) {
-			antObjects.Add(Instantiate(guiLink.antPrefab, spawn[randomSpawn].spawnObject.transform.position, Quaternion.Euler(270,0,0)) as GameObject);
+			antObjects.Add(Instantiate(guiLink.antPrefab, spawn[randomSpawn].spawnObject.transform.position, Quaternion.Euler(270,0,0)));
 			antObjects.Last().GetComponent<Movement>().navPoint = spawn[randomSpawn].navComponent;
 			antObjects.Last().GetComponent<Movement>().navAvailable = true;
 			workerObjects.Add(antObjects.Last());
 		} else if (role == AntRole.AIFireAnt) {
 			int randomSpawn2 = Random.Range(0, aiSpawn.Count);
-			aiAntObjects.Add (Instantiate (guiLink.ai_FA_Prefab, aiSpawn[randomSpawn2].spawnObject.transform.position, Quaternion.Euler (270, 0, 0))as GameObject);
+			aiAntObjects.Add (Instantiate (guiLink.ai_FA_Prefab, aiSpawn[randomSpawn2].spawnObject.transform.position, Quaternion.Euler (270, 0, 0)));
 			aiAntObjects.Last ().GetComponent<Movement> ().navPoint = aiSpawn[randomSpawn2].navComponent;
 			aiAntObjects.Last ().GetComponent<Movement> ().navAvailable = true;
 			aiAntObjects.Last().GetComponent<Movement>().isAI = true;
 		} else if (role == AntRole.AIHoney) {
 			int randomSpawn2 = Random.Range(0, aiSpawn.Count);
-			aiAntObjects.Add (Instantiate (guiLink.ai_HC_Prefab, aiSpawn[randomSpawn2].spawnObject.transform.position, Quaternion.Euler (270, 0, 0))as GameObject);
+			aiAntObjects.Add (Instantiate (guiLink.ai_HC_Prefab, aiSpawn[randomSpawn2].spawnObject.transform.position, Quaternion.Euler (270, 0, 0)));
 			aiAntObjects.Last ().GetComponent<Movement> ().navPoint = aiSpawn[randomSpawn2].navComponent;
 			aiAntObjects.Last ().GetComponent<Movement> ().navAvailable = true;
 			aiAntObjects.Last().GetComponent<Movement>().isAI = true;
 		} else if (role == AntRole.AIDriver) {
 			int randomSpawn2 = Random.Range(0, aiSpawn.Count);
-			aiAntObjects.Add (Instantiate (guiLink.ai_Dr_Prefab, aiSpawn[randomSpawn2].spawnObject.transform.position, Quaternion.Euler (270, 0, 0))as GameObject);
+			aiAntObjects.Add (Instantiate (guiLink.ai_Dr_Prefab, aiSpawn[randomSpawn2].spawnObject.transform.position, Quaternion.Euler (270, 0, 0)));
 			aiAntObjects.Last ().GetComponent<Movement> ().navPoint = aiSpawn[randomSpawn2].navComponent;
 			aiAntObjects.Last ().GetComponent<Movement> ().navAvailable = true;
 			aiAntObjects.Last().GetComponent<Movement>().isAI = true;
 		} else if (role == AntRole.AICarpenter) {
 			int randomSpawn2 = Random.Range(0, aiSpawn.Count);
-			aiAntObjects.Add (Instantiate (guiLink.ai_Ca_Prefab, aiSpawn[randomSpawn2].spawnObject.transform.position, Quaternion.Euler (270, 0, 0))as GameObject);
+			aiAntObjects.Add (Instantiate (guiLink.ai_Ca_Prefab, aiSpawn[randomSpawn2].spawnObject.transform.position, Quaternion.Euler (270, 0, 0)));
 			aiAntObjects.Last ().GetComponent<Movement> ().navPoint = aiSpawn[randomSpawn2].navComponent;
 			aiAntObjects.Last ().GetComponent<Movement> ().navAvailable = true;
 			aiAntObjects.Last().GetComponent<Movement>().isAI = true;
 		} else if (role == AntRole.standard) {
 			int randomSpawn2 = Random.Range (0, aiSpawn.Count);
-			aiAntObjects.Add (Instantiate (guiLink.antPrefab, aiSpawn[randomSpawn2].spawnObject.transform.position, Quaternion.Euler (270, 0, 0)) as GameObject);
+			aiAntObjects.Add (Instantiate (guiLink.antPrefab, aiSpawn[randomSpawn2].spawnObject.transform.position, Quaternion.Euler (270, 0, 0)));
 			aiAntObjects.Last ().GetComponent<Movement> ().navPoint = aiSpawn[randomSpawn2].navComponent;
 			aiAntObjects.Last ().GetComponent<Movement> ().navAvailable = true;
 			aiAntObjects.Last ().GetComponent<Movement> ().isAI = true;

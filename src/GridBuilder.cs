@@ -101,7 +101,7 @@ public class GridBuilder : MonoBehaviour
 				// Row spacing of 93.5 is smaller than the column spacing because alternate rows
 				// are offset and overlap.
 				Vector3 initialPos = new Vector3(transform.position.x+(col*323)+newOffset, transform.position.y+(row*93.5f), transform.position.z);
-				GameObject newCell = GameObject.Instantiate(baseCell, initialPos, Quaternion.identity) as GameObject;
+				GameObject newCell = GameObject.Instantiate(baseCell, initialPos, Quaternion.identity);
 
 				// ShowSnow identifies the player's nest by this "row col" name, so the format must
 				// not change.
