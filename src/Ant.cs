@@ -80,33 +80,33 @@ public class Ant : MonoBehaviour {
 			antObjects.Last().GetComponent<Movement>().navAvailable = true;
 			workerObjects.Add(antObjects.Last());
 		} else if (role == AntRole.AIFireAnt) {
-			int randomSpawn2 = Random.Range(0, aiSpawn.Count);
-			aiAntObjects.Add (Instantiate (guiLink.ai_FA_Prefab, aiSpawn[randomSpawn2].spawnObject.transform.position, Quaternion.Euler (270, 0, 0)));
-			aiAntObjects.Last ().GetComponent<Movement> ().navPoint = aiSpawn[randomSpawn2].navComponent;
+			int randomAISpawn = Random.Range(0, aiSpawn.Count);
+			aiAntObjects.Add (Instantiate (guiLink.ai_FA_Prefab, aiSpawn[randomAISpawn].spawnObject.transform.position, Quaternion.Euler (270, 0, 0)));
+			aiAntObjects.Last ().GetComponent<Movement> ().navPoint = aiSpawn[randomAISpawn].navComponent;
 			aiAntObjects.Last ().GetComponent<Movement> ().navAvailable = true;
 			aiAntObjects.Last().GetComponent<Movement>().isAI = true;
 		} else if (role == AntRole.AIHoney) {
-			int randomSpawn2 = Random.Range(0, aiSpawn.Count);
-			aiAntObjects.Add (Instantiate (guiLink.ai_HC_Prefab, aiSpawn[randomSpawn2].spawnObject.transform.position, Quaternion.Euler (270, 0, 0)));
-			aiAntObjects.Last ().GetComponent<Movement> ().navPoint = aiSpawn[randomSpawn2].navComponent;
+			int randomAISpawn = Random.Range(0, aiSpawn.Count);
+			aiAntObjects.Add (Instantiate (guiLink.ai_HC_Prefab, aiSpawn[randomAISpawn].spawnObject.transform.position, Quaternion.Euler (270, 0, 0)));
+			aiAntObjects.Last ().GetComponent<Movement> ().navPoint = aiSpawn[randomAISpawn].navComponent;
 			aiAntObjects.Last ().GetComponent<Movement> ().navAvailable = true;
 			aiAntObjects.Last().GetComponent<Movement>().isAI = true;
 		} else if (role == AntRole.AIDriver) {
-			int randomSpawn2 = Random.Range(0, aiSpawn.Count);
-			aiAntObjects.Add (Instantiate (guiLink.ai_Dr_Prefab, aiSpawn[randomSpawn2].spawnObject.transform.position, Quaternion.Euler (270, 0, 0)));
-			aiAntObjects.Last ().GetComponent<Movement> ().navPoint = aiSpawn[randomSpawn2].navComponent;
+			int randomAISpawn = Random.Range(0, aiSpawn.Count);
+			aiAntObjects.Add (Instantiate (guiLink.ai_Dr_Prefab, aiSpawn[randomAISpawn].spawnObject.transform.position, Quaternion.Euler (270, 0, 0)));
+			aiAntObjects.Last ().GetComponent<Movement> ().navPoint = aiSpawn[randomAISpawn].navComponent;
 			aiAntObjects.Last ().GetComponent<Movement> ().navAvailable = true;
 			aiAntObjects.Last().GetComponent<Movement>().isAI = true;
 		} else if (role == AntRole.AICarpenter) {
-			int randomSpawn2 = Random.Range(0, aiSpawn.Count);
-			aiAntObjects.Add (Instantiate (guiLink.ai_Ca_Prefab, aiSpawn[randomSpawn2].spawnObject.transform.position, Quaternion.Euler (270, 0, 0)));
-			aiAntObjects.Last ().GetComponent<Movement> ().navPoint = aiSpawn[randomSpawn2].navComponent;
+			int randomAISpawn = Random.Range(0, aiSpawn.Count);
+			aiAntObjects.Add (Instantiate (guiLink.ai_Ca_Prefab, aiSpawn[randomAISpawn].spawnObject.transform.position, Quaternion.Euler (270, 0, 0)));
+			aiAntObjects.Last ().GetComponent<Movement> ().navPoint = aiSpawn[randomAISpawn].navComponent;
 			aiAntObjects.Last ().GetComponent<Movement> ().navAvailable = true;
 			aiAntObjects.Last().GetComponent<Movement>().isAI = true;
 		} else if (role == AntRole.standard) {
-			int randomSpawn2 = Random.Range (0, aiSpawn.Count);
-			aiAntObjects.Add (Instantiate (guiLink.antPrefab, aiSpawn[randomSpawn2].spawnObject.transform.position, Quaternion.Euler (270, 0, 0)));
-			aiAntObjects.Last ().GetComponent<Movement> ().navPoint = aiSpawn[randomSpawn2].navComponent;
+			int randomAISpawn = Random.Range (0, aiSpawn.Count);
+			aiAntObjects.Add (Instantiate (guiLink.antPrefab, aiSpawn[randomAISpawn].spawnObject.transform.position, Quaternion.Euler (270, 0, 0)));
+			aiAntObjects.Last ().GetComponent<Movement> ().navPoint = aiSpawn[randomAISpawn].navComponent;
 			aiAntObjects.Last ().GetComponent<Movement> ().navAvailable = true;
 			aiAntObjects.Last ().GetComponent<Movement> ().isAI = true;
 		}
@@ -130,20 +130,20 @@ public class Ant : MonoBehaviour {
 	public void SyncAnts() {
 		// Each active NM flag adds five extra visible workers beyond the colony count. With both
 		// flags set and 20 workers, 30 worker objects are shown.
-		int workabouts = 0;
+		int extraWorkers = 0;
 		if (GameLogic.instance.NM_remove) {
-			workabouts += 5;
+			extraWorkers += 5;
 		}
 		if (GameLogic.instance.NM_repair) {
-			workabouts += 5;
+			extraWorkers += 5;
 		}
 
-		while (workerObjects.Count > guiLink.gameLogic.WorkerAnts+workabouts) {
+		while (workerObjects.Count > guiLink.gameLogic.WorkerAnts+extraWorkers) {
 			Destroy(workerObjects.Last());
 			workerObjects.Remove(workerObjects.Last());
 		}
 
-		while (workerObjects.Count < guiLink.gameLogic.WorkerAnts+workabouts) {
+		while (workerObjects.Count < guiLink.gameLogic.WorkerAnts+extraWorkers) {
 			SpawnAnt(AntRole.Worker);
 		}
 
