@@ -291,8 +291,8 @@ public class GridBuilder : MonoBehaviour
 
     public void EnableNeighbors(GameObject tile)
 	{
-	    // A 100 unit radius reaches the six neighbours, whose centres lie about 170 units away
-	    // diagonally only through their colliders.
+	    // A 100 unit radius reaches the six neighbours only through their colliders, as their
+	    // centres lie about 187 units away.
 	    Collider[] hitColliders = Physics.OverlapSphere(tile.transform.position, 100f);
 	    for(int i = 0; i < hitColliders.Length; i++)
 	    {
