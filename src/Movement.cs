@@ -14,7 +14,7 @@ public class Movement : MonoBehaviour
     Transform currentTarget;
     Transform[] wanderRoute;
 
-    int outboundIndex = 0;
+    int waypointIndex = 0;
     int wanderIndex = 0;
     bool hasArrived = false;
     Quaternion _lookRotation;
@@ -85,24 +85,23 @@ public class Movement : MonoBehaviour
     {
         if (isOutbound) {
             if (Vector3.Distance(transform.position, currentTarget.position) < 0.2f) {
-                if (outboundIndex + 1 < nav.outboundWaypoints.Length) {
-                    outboundIndex ++;
-                    currentTarget = nav.outboundWaypoints[outboundIndex];
+                if (waypointIndex + 1 < nav.outboundWaypoints.Length) {
+                    waypointIndex ++;
+                    currentTarget = nav.outboundWaypoints[waypointIndex];
                 }
                 else {
-                    // outboundIndex is reused as the inbound index, so it is reset before inbound
-                    // starts.
-                    outboundIndex = 0;
+                    // waypointIndex serves both routes, so it is reset before inbound starts.
+                    waypointIndex = 0;
                     isOutbound = false;
-                    currentTarget = nav.inboundWaypoints[outboundIndex];
+                    currentTarget = nav.inboundWaypoints[waypointIndex];
                 }
             }
         }
         else {
             if (Vector3.Distance(transform.position, currentTarget.position) < 0.2f) {
-                if (outboundIndex + 1 < nav.inboundWaypoints.Length) {
-                    outboundIndex ++;
-                    currentTarget = nav.inboundWaypoints[outboundIndex];
+                if (waypointIndex + 1 < nav.inboundWaypoints.Length) {
+                    waypointIndex ++;
+                    currentTarget = nav.inboundWaypoints[waypointIndex];
                 }
                 else {
                     // jump to the next base and repeat
@@ -110,7 +109,7 @@ public class Movement : MonoBehaviour
                     nav = nav.nextBase.CreateExitRoute();
                     isOutbound = true;
                     hasArrived = true;
-                    outboundIndex = 0;
+                    waypointIndex = 0;
                     currentTarget = wanderRoute[wanderIndex];
                 }
             }
@@ -128,9 +127,9 @@ public class Movement : MonoBehaviour
             else {
                 wanderIndex = 0;
                 hasArrived = false;
-                // outboundIndex is 0 here after a reset, so the exit route starts at its first
+                // waypointIndex is 0 here after a reset, so the exit route starts at its first
                 // waypoint.
-                currentTarget = nav.outboundWaypoints[outboundIndex];
+                currentTarget = nav.outboundWaypoints[waypointIndex];
             }
         }
     }
