@@ -179,9 +179,9 @@ public class NavPointManager : MonoBehaviour
           topLeft, exitLeft, botRight, topRight, exitTop, exitRight, botMid, botLeft
         };
         // Routes are 1 to 6 points long, the upper bound of the int Range being exclusive.
-        int routeMaxLength = UnityEngine.Random.Range(1, 7);
-        Transform[] wanderRoute = new Transform[routeMaxLength];
-        for (int i = 0; i < routeMaxLength; i ++) {
+        int routeLength = UnityEngine.Random.Range(1, 7);
+        Transform[] wanderRoute = new Transform[routeLength];
+        for (int i = 0; i < routeLength; i ++) {
             wanderRoute[i] = waypoints[UnityEngine.Random.Range(0, waypoints.Length)];
             // A repeated point becomes centerPoint, and the last point is always centerPoint.
             if (i > 0 && wanderRoute[i - 1] == wanderRoute[i]) {
