@@ -98,7 +98,7 @@ public class DronesTop : MonoBehaviour
     /// </summary>
     public Transform GetNewWaypoint(int oldIndex, bool useslowerwaypoints)
     {
-        int randomDirectionWorker = UnityEngine.Random.Range(0, 2);
+        int randomDirection = UnityEngine.Random.Range(0, 2);
         int currentWaypointIndex = oldIndex;
         List<GameObject> changeWaypoints = null;
         if (useslowerwaypoints)
@@ -109,7 +109,7 @@ public class DronesTop : MonoBehaviour
             changeWaypoints = flyingWaypoints;
         }
 
-        if (randomDirectionWorker == 0)
+        if (randomDirection == 0)
         {
             currentWaypointIndex--;
             if (currentWaypointIndex < 0)
