@@ -1249,8 +1249,7 @@ public class GameLogic : MonoBehaviour
 
         // Only October to December and January change the snow; the other turns leave it as it
         // was. The alpha goes 0.25, 0.5, 0.75 as winter deepens.
-        int x = turn;
-        switch (x)
+        switch (turn)
         {
             case 9: //October
                 guiLink.snow.SetActive(true);
@@ -2110,8 +2109,7 @@ NM_repair != true && NM_expand != true)
 
     public int[] GetValues()
     {
-        int[] num = { workerAnts, soldierAnts };
-        return num;
+        return new int[] { workerAnts, soldierAnts };
     }
     #endregion
 }
