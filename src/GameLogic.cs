@@ -1255,10 +1255,10 @@ public class GameLogic : MonoBehaviour
                 guiLink.snow.SetActive(true);
                 guiLink.snowNest.SetActive(true);
                 guiLink.snowAINest.SetActive(true);
-                Color c9 = guiLink.snowEffect.color;
-                c9.a = 0.25f;
-                guiLink.snowEffect.color = c9;
-                guiLink.snowAIEffect.color = c9;
+                Color lightSnowColor = guiLink.snowEffect.color;
+                lightSnowColor.a = 0.25f;
+                guiLink.snowEffect.color = lightSnowColor;
+                guiLink.snowAIEffect.color = lightSnowColor;
                 GridBuilder.instance.ShowSnow(1);
                 break;
 
@@ -1266,10 +1266,10 @@ public class GameLogic : MonoBehaviour
                 guiLink.snow.SetActive(true);
                 guiLink.snowNest.SetActive(true);
                 guiLink.snowAINest.SetActive(true);
-                Color c10 = guiLink.snowEffect.color;
-                c10.a = 0.5f;
-                guiLink.snowEffect.color = c10;
-                guiLink.snowAIEffect.color = c10;
+                Color mediumSnowColor = guiLink.snowEffect.color;
+                mediumSnowColor.a = 0.5f;
+                guiLink.snowEffect.color = mediumSnowColor;
+                guiLink.snowAIEffect.color = mediumSnowColor;
                 GridBuilder.instance.ShowSnow(2);
                 break;
 
@@ -1277,10 +1277,10 @@ public class GameLogic : MonoBehaviour
                 guiLink.snow.SetActive(true);
                 guiLink.snowNest.SetActive(true);
                 guiLink.snowAINest.SetActive(true);
-                Color c11 = guiLink.snowEffect.color;
-                c11.a = 0.75f;
-                guiLink.snowEffect.color = c11;
-                guiLink.snowAIEffect.color = c11;
+                Color heavySnowColor = guiLink.snowEffect.color;
+                heavySnowColor.a = 0.75f;
+                guiLink.snowEffect.color = heavySnowColor;
+                guiLink.snowAIEffect.color = heavySnowColor;
                 GridBuilder.instance.ShowSnow(3);
                 break;
 
