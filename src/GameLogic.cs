@@ -143,7 +143,7 @@ public class GameLogic : MonoBehaviour
     }
 
     //Variable which holds the drone stage to report in the next event
-    private int dStages = -1;
+    private int droneStageToReport = -1;
 
     //Override Event which let's manager or host change the next event
     public string eventOverride = string.Empty;
@@ -1117,7 +1117,7 @@ public class GameLogic : MonoBehaviour
             // Stage 0 keeps every drone (Range(1,1)); stage 1 keeps 67% to 100%, e.g. 10 drones
             // become 7 to 10 after rounding.
             Drones = (int)Mathf.Round(Drones * UnityEngine.Random.Range(1f - droneStages * 0.33f, 1f));
-            // When every drone is lost, the release ends early and dStages is set to 4 so the next
+            // When every drone is lost, the release ends early and droneStageToReport is set to 4 so the next
             // event reports that all drones died.
             if (Drones <= 0 == true)
             {
@@ -1125,20 +1125,20 @@ public class GameLogic : MonoBehaviour
                 releaseDroneButtonText.text = "Release Drones";
                 Drones = 0;
                 droneStages = 0;
-                dStages = 4;
+                droneStageToReport = 4;
                 dronesLeaving = false;
             }
             else
             {
-                // dStages keeps the stage that was just finished so that GenerateEvent can report
+                // droneStageToReport keeps the stage that was just finished so that GenerateEvent can report
                 // it after IncreaseTurn; droneStages moves on to the next stage.
                 if (droneStages == 0)
                 {
-                    dStages = 0;
+                    droneStageToReport = 0;
                 }
                 else
                 {
-                    dStages = 1;
+                    droneStageToReport = 1;
                 }
 
                 droneStages++;
@@ -1156,7 +1156,7 @@ public class GameLogic : MonoBehaviour
             // is left.
             if (Drones <= 0 == true || turn >= 9)
             {
-                dStages = 4;
+                droneStageToReport = 4;
 
                 Drones = 0;
                 releaseDroneButton.GetComponent<Button>().interactable = true;
@@ -1166,7 +1166,7 @@ public class GameLogic : MonoBehaviour
             }
             else
             {
-                dStages = 2;
+                droneStageToReport = 2;
                 droneStages++;
             }
  
@@ -1181,7 +1181,7 @@ public class GameLogic : MonoBehaviour
                 releaseDroneButton.GetComponent<Button>().interactable = true;
                 releaseDroneButtonText.text = "Release Drones";
                 Drones = 0;
-                dStages = 4;
+                droneStageToReport = 4;
                 droneStages = 0;
                 dronesLeaving = false;
             }
@@ -1189,7 +1189,7 @@ public class GameLogic : MonoBehaviour
             {
                 // A surviving swarm wins the game. The drones are used up, and the release button
                 // is enabled again so another release can take place.
-                dStages = 3;
+                droneStageToReport = 3;
                 droneStages = 0;
                 releaseDroneButton.GetComponent<Button>().interactable = true;
                 releaseDroneButtonText.text = "Release Drones";
@@ -1761,17 +1761,17 @@ NM_repair != true && NM_expand != true)
 
         // A pending drone report is shown instead of a random event, and it is cleared once it has
         // been shown.
-        if (dStages != -1)
+        if (droneStageToReport != -1)
         {
-            int x = dStages;
-            if (x < 3 == true)
+            int stage = droneStageToReport;
+            if (stage < 3 == true)
             {
 
                 // When the drones reach 0 at stages 0 to 2, the starving message is shown. This
                 // happens when Feed kills them before the report.
                 if (drones <= 0)
                 {
-                    x = 5;
+                    stage = 5;
                 }
 
             }
@@ -1787,7 +1787,7 @@ NM_repair != true && NM_expand != true)
                 isAre = " Drone is";
             }
 
-            switch (x)
+            switch (stage)
             {
 
                 case 0:
@@ -1830,7 +1830,7 @@ NM_repair != true && NM_expand != true)
                         break;
                     }
             }
-            dStages = -1;
+            droneStageToReport = -1;
         }
         else
         {
