@@ -1404,7 +1404,7 @@ public class GameLogic : MonoBehaviour
 
     #region Restart Game (FuN)
 
-    public void GameOverScreen(int x)
+    public void GameOverScreen(int causeCode)
     {
         guiLink.gameOverScreen.SetActive(true);
         guiLink.eventPanel.SetActive(false);
@@ -1417,23 +1417,23 @@ public class GameLogic : MonoBehaviour
 
         // Cause codes: 0 starvation, 1 collapse, 2 no ants left, 3 sudden death. Any other code
         // leaves the cause empty.
-        if (x == 0)
+        if (causeCode == 0)
         {
             cause = "The Queen starved\n after ";
             guiLink.gameOverAddDescribtion.text = "Your ants\nneed CHD\nmake sure you\nalways have enough\nin stock";
         }
-        else if (x == 1)
+        else if (causeCode == 1)
         {
             cause = "The nest colapsed\n after ";
             guiLink.gameOverAddDescribtion.text = "Your nest decays\nover time unless you\nbuild at least one\nMaintenance Room";
         }
-        else if (x == 2)
+        else if (causeCode == 2)
         {
             cause = "The Queen died of\n loneliness after ";
             guiLink.gameOverAddDescribtion.text = "Your Queen can't\nfeed herself\nmake sure you\ndon't lose all of\nyour Workers and\nSoldiers";
         }
 
-        else if(x == 3)
+        else if(causeCode == 3)
         {
             cause = "The Queen suddenly died\n after ";
             guiLink.gameOverAddDescribtion.text = string.Empty;
