@@ -1450,20 +1450,20 @@ public class GameLogic : MonoBehaviour
 
     public void Feed()
     {
-        bool gameOverLifeless = false;
+        bool queenStarved = false;
         // The queen always eats 1 carbohydrate first. If this leaves the stock negative, the game
         // is lost by starvation, but the rest of the feeding still runs.
         FoodCarbon -= 1;
 
         if (FoodCarbon < 0)
         {
-            gameOverLifeless = true;
+            queenStarved = true;
             GameOverScreen(0);
         }
         // Feeding runs on a float stock at 0.35 per ant. Each ant that cannot be fed dies. E.g. 10
         // carbs and 40 workers feed 28 workers, and 12 die.
         float food = FoodCarbon;
-        int deadWorkersNum = WorkerAnts; //Store beginning number to calculate deaths
+        int workersBeforeFeeding = WorkerAnts; //Store beginning number to calculate deaths
         for (int i = WorkerAnts; i > 0; i--)
         {
             food -= 0.35f;
@@ -1476,7 +1476,7 @@ public class GameLogic : MonoBehaviour
         if (NM_repair == true && food < (0.35 * 5))
         {
             NestMaintenance(0);
-            deadWorkersNum += 5; //Store beginning number to calculate deaths
+            workersBeforeFeeding += 5; //Store beginning number to calculate deaths
             for (int i = 5; i > 0; i--)
             {
                 food -= 0.35f;
@@ -1494,7 +1494,7 @@ public class GameLogic : MonoBehaviour
         if (NM_expand == true && food < (0.35 * 5))
         {
             NestMaintenance(2);
-            deadWorkersNum += 5; //Store beginning number to calculate deaths
+            workersBeforeFeeding += 5; //Store beginning number to calculate deaths
             for (int i = 5; i > 0; i--)
             {
                 food -= 0.35f;
@@ -1512,7 +1512,7 @@ public class GameLogic : MonoBehaviour
         if (NM_remove == true && food < (0.35 * 5))
         {
             NestMaintenance(1);
-            deadWorkersNum += 5; //Store beginning number to calculate deaths
+            workersBeforeFeeding += 5; //Store beginning number to calculate deaths
             for (int i = 5; i > 0; i--)
             {
                 food -= 0.35f;
@@ -1536,11 +1536,11 @@ public class GameLogic : MonoBehaviour
             WorkerAnts = 0;
         }
         //Store dead ants to the list.
-        DeadWorkerAnts = DeadWorkerAnts + (deadWorkersNum - WorkerAnts);
+        DeadWorkerAnts = DeadWorkerAnts + (workersBeforeFeeding - WorkerAnts);
 
         // Soldiers eat only what the workers left, so in a shortage the workers are fed first.
         food = FoodCarbon;
-        int deadSoldiersNum = SoldierAnts; //Store beginning number to calculate deaths
+        int soldiersBeforeFeeding = SoldierAnts; //Store beginning number to calculate deaths
         for (int i = SoldierAnts; i > 0; i--)
         {
             food -= 0.35f;
@@ -1556,10 +1556,10 @@ public class GameLogic : MonoBehaviour
             SoldierAnts = 0;
         }
         //Store dead ants to the list.
-        DeadSoldierAnts = DeadSoldierAnts + (deadSoldiersNum - SoldierAnts);
+        DeadSoldierAnts = DeadSoldierAnts + (soldiersBeforeFeeding - SoldierAnts);
 
-        int reducedWorkers = 0;
-        int reducedSoldiers = 0;
+        int workersOnMap = 0;
+        int soldiersOnMap = 0;
         //Ants out on the map also need food
         foreach (GameObject gameObject in gridLink.tilesInQueue)
         {
@@ -1568,12 +1568,12 @@ public class GameLogic : MonoBehaviour
                 // Ants out on map tiles eat by integer division, 1 per 3 workers and 1 per 2
                 // soldiers, so 2 workers on a tile eat nothing. They never starve from this.
                 FoodCarbon -= gameObject.GetComponent<Tile>().WorkersOnTile / 3;
-                reducedWorkers += gameObject.GetComponent<Tile>().WorkersOnTile;
+                workersOnMap += gameObject.GetComponent<Tile>().WorkersOnTile;
             }
             if (gameObject.GetComponent<Tile>().SoldiersOnTile > 0)
             {
                 FoodCarbon -= gameObject.GetComponent<Tile>().SoldiersOnTile / 2;
-                reducedSoldiers += gameObject.GetComponent<Tile>().SoldiersOnTile;
+                soldiersOnMap += gameObject.GetComponent<Tile>().SoldiersOnTile;
             }
         }
 
@@ -1624,8 +1624,8 @@ public class GameLogic : MonoBehaviour
         //if there are no ants in the nest or on the map,
         //no rooms are in construction, the queen did not starve yet,
         //it's not the first turn of the year and no workers are in nest maintenance
-        if (deadWorkersNum == 0 && reducedWorkers == 0 && deadSoldiersNum == 0 && reducedSoldiers == 0
-                && !BuildLogic.buildLogic.AreRoomsinConstruction() && !gameOverLifeless && turn != 0
+        if (workersBeforeFeeding == 0 && workersOnMap == 0 && soldiersBeforeFeeding == 0 && soldiersOnMap == 0
+                && !BuildLogic.buildLogic.AreRoomsinConstruction() && !queenStarved && turn != 0
                     && NM_remove != true
                         &&
 NM_repair != true && NM_expand != true)
