@@ -1950,9 +1950,9 @@ NM_repair != true && NM_expand != true)
                         }
                         else if (FoodCarbon > 9)
                         {
-                            string tempstr = string.Format(", no Guards were available to defend the Nest. Lose <color=red><b>{0}</b></color> Carbohydrates", (foodAmountChanged += UnityEngine.Random.Range(5, 11)));
+                            string lossText = string.Format(", no Guards were available to defend the Nest. Lose <color=red><b>{0}</b></color> Carbohydrates", (foodAmountChanged += UnityEngine.Random.Range(5, 11)));
                             FoodCarbon -= foodAmountChanged;
-                            eventMotto = "A Centipede attacked" + tempstr;
+                            eventMotto = "A Centipede attacked" + lossText;
                         }
                         else
                         {
@@ -1976,10 +1976,10 @@ NM_repair != true && NM_expand != true)
                         }
                         else if (WorkerAnts > 20)
                         {
-                            string tempstr = string.Format(", no Guards were available to defend the Nest. <color=red><b>{0}</b></color> Workers died", (foodAmountChanged += UnityEngine.Random.Range(1, 4)));
+                            string lossText = string.Format(", no Guards were available to defend the Nest. <color=red><b>{0}</b></color> Workers died", (foodAmountChanged += UnityEngine.Random.Range(1, 4)));
                             WorkerAnts -= foodAmountChanged;
                             DeadWorkerAnts += foodAmountChanged;
-                            eventMotto = "A Centipede attacked" + tempstr;
+                            eventMotto = "A Centipede attacked" + lossText;
                         }
                         else
                         {
@@ -2002,13 +2002,13 @@ NM_repair != true && NM_expand != true)
                     }
                 case 18:
                     {
-                        float tempFloat = 0;
+                        float keptShare = 0;
                         eventMotto = string.Format("Food spoilage! Lose <color=red><b>{0} %</b></color> of your stored food", foodAmountChanged += UnityEngine.Random.Range(1, 11));
                         // E.g. 7% spoilage scales both stocks by 0.93, rounded down: 100
                         // carbohydrates become 93.
-                        tempFloat = 1 - foodAmountChanged / 100.0f;
-                        FoodCarbon = (int)(FoodCarbon * tempFloat);
-                        FoodProtein = (int)(FoodProtein * tempFloat);
+                        keptShare = 1 - foodAmountChanged / 100.0f;
+                        FoodCarbon = (int)(FoodCarbon * keptShare);
+                        FoodProtein = (int)(FoodProtein * keptShare);
                         break;
                     }
                 case 19:
