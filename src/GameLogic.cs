@@ -1068,10 +1068,10 @@ public class GameLogic : MonoBehaviour
 
 
         //for counting the list/line of new eggs
-        int x = eggLine.Count - 1;
-        if (x < eggSprites.Count() && x >= 0)
+        int newEggIndex = eggLine.Count - 1;
+        if (newEggIndex < eggSprites.Count() && newEggIndex >= 0)
         {
-            eggSprites[x].SetActive(true);
+            eggSprites[newEggIndex].SetActive(true);
         }
     }
 
