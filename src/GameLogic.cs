@@ -207,12 +207,12 @@ public class GameLogic : MonoBehaviour
     {
         get
         {
-            //returns the x from a multilpied with the nest health factor
+            //returns proteinMax multiplied with the nest health factor
             return (int)(proteinMax * nestHealthFactor);
         }
         set
         {
-            //sets the x
+            //sets proteinMax, the value before the health factor
             proteinMax = value;
         }
     }
@@ -223,17 +223,17 @@ public class GameLogic : MonoBehaviour
     {
         get
         {
-            //returns the x from a multilpied with the nest health factor
+            //returns carbonMax multiplied with the nest health factor
             return (int)(carbonMax * nestHealthFactor);
         }
         set
         {
-            //sets the x
+            //sets carbonMax, the value before the health factor
             carbonMax = value;
         }
     }
 
-    //returns the x from a multilpied with the nest health factor
+    //returns workerMax less the dead workers, multiplied with the nest health factor
     public int WorkerMax
     {
         get
@@ -252,7 +252,7 @@ public class GameLogic : MonoBehaviour
         }
     }
 
-    //returns the x from a multilpied with the nest health factor
+    //returns soldierMax less the dead soldiers, multiplied with the nest health factor
     public int SoldierMax
     {
         get
@@ -364,12 +364,12 @@ public class GameLogic : MonoBehaviour
     {
         get
         {
-            //returns the x from a multilpied with the nest health factor
+            //returns constructionMaterialMax multiplied with the nest health factor
             return (int)(constructionMaterialMax * nestHealthFactor);
         }
         set
         {
-            //sets the x
+            //sets constructionMaterialMax, the value before the health factor
             constructionMaterialMax = value;
         }
     }
@@ -1144,7 +1144,7 @@ public class GameLogic : MonoBehaviour
                 droneStages++;
             }
 
-        } // Done stage 0 and 1 for loop once
+        } // Done stage 0 and 1
 
         //For Drone stage 2:
         else if (droneStages == 2)
