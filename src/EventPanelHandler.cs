@@ -123,7 +123,7 @@ public class EventPanelHandler : MonoBehaviour
 			eventData.firstTurn = false;
 		}
 		
-		// After line 379 carbonThisTurn holds the absolute stock from the last call, so the
+		// Here carbonThisTurn holds the absolute stock from the last call, so the
 		// difference below is the change since that call. Example: 120 last time, 95 now gives
 		// -25, shown in red.
 		eventData.carbonLastTurn = eventData.carbonThisTurn;
