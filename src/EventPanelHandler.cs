@@ -159,34 +159,34 @@ public class EventPanelHandler : MonoBehaviour
 
     public void DronesSwarm(int stage, int drones)
     {
-        string dr = string.Empty;
+        string isAre = string.Empty;
         // Zero drones also gets the singular wording.
         if (drones > 1)
         {
-            dr = " Drones are";
+            isAre = " Drones are";
         }
         else
         {
-            dr = " Drone is";
+            isAre = " Drone is";
         }
 
         if (stage == 0)
         {
-            droneSwarmText.text = drones + dr + " preparing for flight";
+            droneSwarmText.text = drones + isAre + " preparing for flight";
         }
 
         if (stage == 1)
         {
-            droneSwarmText.text = drones + dr + " leaving the nest";
+            droneSwarmText.text = drones + isAre + " leaving the nest";
         }
 
         if (stage == 2)
         {
-            droneSwarmText.text = drones + dr + " trying to find a mate";
+            droneSwarmText.text = drones + isAre + " trying to find a mate";
         }
         if (stage == 3)
         {
-            droneSwarmText.text = drones + dr + " survived and started a new nest";
+            droneSwarmText.text = drones + isAre + " survived and started a new nest";
         }
 
         if (stage == 4)
