@@ -32,8 +32,8 @@ public class EventImageHandler : MonoBehaviour {
     // Use this for initialization
     void OnEnable() {
         // If mapImages holds more than 12 sprites, an index past the description array throws.
-        int x = UnityEngine.Random.Range(0, mapImages.Length);
-        currentImage.sprite = mapImages[x];
-        describtionHolder.text = tileDescribtions[x];
+        int index = UnityEngine.Random.Range(0, mapImages.Length);
+        currentImage.sprite = mapImages[index];
+        describtionHolder.text = tileDescribtions[index];
     }
 }
