@@ -280,7 +280,7 @@ public class MapLogic : MonoBehaviour {
 		if (lockDownMap == false) {
 			selectedTile = clickedTile;
 			// The back button is hidden rather than only disabled, because the AI nest view swaps
-			// cameras; decisions 12 and 0-less reset paths restore it.
+			// cameras; WaitForInput shows it again.
 			buttonBackToNest.gameObject.SetActive(false);
 			guiAINestGroup.GetComponent<AINestPopUp>().SetupMenu(clickedTile.GetComponent<Tile>());
 			guiAINestGroup.SetActive (true);
