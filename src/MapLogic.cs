@@ -367,7 +367,7 @@ public class MapLogic : MonoBehaviour {
 
                 // One carbon step per 5 years, capped at 7. For example, YearCounter 23 gives
                 // propCount 4, so a carbon tile gains 40.
-                int propCount = (int)(gameLink.YearCounter / 5);
+                int propCount = gameLink.YearCounter / 5;
                 if (propCount > 7) { propCount = 7; }
                 if (tile.GetComponent<Tile>().TileContentCarbon > 0)
                 {
