@@ -349,7 +349,7 @@ public class MapLogic : MonoBehaviour {
 	public void ChangeTile()
 	{
 		TurnOnTiles ();		
-		GameObject foundMushroom = null;
+		GameObject nestTile = null;
 
 		foreach (GameObject tile in tilesInQueue) 
 		{
@@ -456,37 +456,37 @@ public class MapLogic : MonoBehaviour {
 				tile.GetComponent<Tile>().ShowTileText(string.Empty);	
 				tile.transform.FindChild("Border").GetComponent<SpriteRenderer>().color = antColor;
 			}
-			// Only the tile named "15 8" is handled as the mushroom tile; it is dealt with after
-			// the loop so the scouting search below runs once.
+			// The tile named "15 8" is the player's nest; it is dealt with after the loop so the
+			// scouting search below runs once.
 			if(tile.name == "15 8")
 			{
-				foundMushroom = tile;
+				nestTile = tile;
 			}
 
 
 		}
-		if(foundMushroom != null)
+		if(nestTile != null)
 		{
-			foundMushroom.GetComponent<Tile>().EnableAntSprite("Undo");
-			foundMushroom.GetComponent<Tile>().tileState = TileState.Depleted;
+			nestTile.GetComponent<Tile>().EnableAntSprite("Undo");
+			nestTile.GetComponent<Tile>().tileState = TileState.Depleted;
 
 
 			if (!gameLink.isItWinter)
-				Workers += foundMushroom.GetComponent<Tile>().WorkersOnTile;
+				Workers += nestTile.GetComponent<Tile>().WorkersOnTile;
 			else
-				gameLink.DeadWorkerAnts += foundMushroom.GetComponent<Tile>().WorkersOnTile;
+				gameLink.DeadWorkerAnts += nestTile.GetComponent<Tile>().WorkersOnTile;
 
 			GameObject orgBubble = null;
 			var distance = float.PositiveInfinity;
-			var currentPosition = foundMushroom.transform.position;
+			var currentPosition = nestTile.transform.position;
 
 			bool causedDeath = false;
 			// Each worker left on the tile adds 10% to the death chance. Random.Range(1,11) yields
 			// 1..10, so 3 workers die with a chance of 3/10 and 10 or more always do.
-			int chanceOfDying = foundMushroom.GetComponent<Tile>().WorkersOnTile;
+			int chanceOfDying = nestTile.GetComponent<Tile>().WorkersOnTile;
 			// WorkersOnTile is cleared here, after being used above to return the workers or count
 			// them dead.
-			foundMushroom.GetComponent<Tile>().WorkersOnTile = 0;
+			nestTile.GetComponent<Tile>().WorkersOnTile = 0;
 			if(Random.Range(1,11) <= chanceOfDying)
 			{
 				causedDeath = true;
@@ -521,7 +521,7 @@ public class MapLogic : MonoBehaviour {
 				orgIcon.transform.localPosition = new Vector3 (0, 0, -0.1f);
 				orgBubble.GetComponent<Tile> ().Content.scouted = 1;
 			}
-			foundMushroom = null;
+			nestTile = null;
 		}
 		SetSeasonWarning();
 
