@@ -910,18 +910,18 @@ public class MapLogic : MonoBehaviour {
 					// The upper bound is exclusive, and the result is raised to at least 1. One
 					// soldier always dies even if none remain, which can take SoldiersOnTile below
 					// 0.
-					int captures = Random.Range(0, curTile.SoldiersOnTile);
-					captures = captures <= 0 ? 1 : captures;
+					int losses = Random.Range(0, curTile.SoldiersOnTile);
+					losses = losses <= 0 ? 1 : losses;
 					
 					string temptext = " Soldiers died\n";
-					if(captures == 1)
+					if(losses == 1)
 						temptext = " Soldier died\n";
 
 					curTile.IsDone = true;
-					text = "Failed\n" + captures + temptext + "...returning"; 
+					text = "Failed\n" + losses + temptext + "...returning"; 
 					curTile.Liberated = false;
-					curTile.SoldiersOnTile -= captures;
-					GameLogic.instance.DeadSoldierAnts += captures;
+					curTile.SoldiersOnTile -= losses;
+					GameLogic.instance.DeadSoldierAnts += losses;
 					
 					curTile.ChangeTileText(text, 0);
 				}
