@@ -355,14 +355,14 @@ public class MapLogic : MonoBehaviour {
 		{
 			if (tile.GetComponent<Tile>().tileState == TileState.Discovering) 
 			{
-				int tileProposLevel = 1;
+				int seasonDivisor = 1;
 
                 //weniger Nahrung im Herbst und Winter
                 if (gameLink.turn > 5 && gameLink.turn < 9) {
-					tileProposLevel = 2;
+					seasonDivisor = 2;
 				}  		
                 else if (gameLink.turn >= 9) {
-					tileProposLevel = 3;
+					seasonDivisor = 3;
 				}
 
                 // One carbon step per 5 years, capped at 7. For example, YearCounter 23 gives
@@ -385,7 +385,7 @@ public class MapLogic : MonoBehaviour {
 						TutorialControl.instance.waitingforFight = true;
 				}
 
-				tile.GetComponent<Tile>().DiscoverTile(tileProposLevel);
+				tile.GetComponent<Tile>().DiscoverTile(seasonDivisor);
 
 				//Überleben die Arbeiterinnen auf der Map?
 				//wenn nicht, sterben sie und werden der Dead Ants - Anzahl hinzugefügt.
