@@ -527,8 +527,7 @@ public class MapLogic : MonoBehaviour {
 
 		// The loop runs backwards; only removalList is filled here, and CleanUpQueue applies it
 		// after the scan.
-		int size = tilesInQueue.Count - 1;
-		for(int i = size; i >= 0; i--)
+		for(int i = tilesInQueue.Count - 1; i >= 0; i--)
 		{
 			var currentState = tilesInQueue[i].GetComponent<Tile>().tileState;
 
