@@ -549,9 +549,9 @@ public class MapLogic : MonoBehaviour {
 			if(aitilesInQueue[i].GetComponent<Tile>().AIWorkersOnTile == 0 && aitilesInQueue[i].GetComponent<Tile>().AISoldiersOnTile == 0)
 				listToRemove.Add(aitilesInQueue[i]);
 		}
-		foreach(GameObject v in listToRemove)
+		foreach(GameObject tileToRemove in listToRemove)
 		{
-		aitilesInQueue.Remove(v);
+		aitilesInQueue.Remove(tileToRemove);
 		}
 		listToRemove.Clear();
 
