@@ -993,8 +993,8 @@ public class MapLogic : MonoBehaviour {
 			selectedTile = null;
 		}
 
-		// This is an if, not an else-if, so decision 0 is checked again here; it has already
-		// cleared selectedTile, and the later branches test selectedTile.
+		// This starts a new if chain rather than an else-if; decision 0 matches none of its
+		// branches, so the selectedTile it cleared is not used below.
 		if (decision == 1) {
 			selectedTile.GetComponent<Tile>().EnableAntSprite("Soldiers");
 			guiGroup.SetActive (false);
