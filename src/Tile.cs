@@ -435,7 +435,7 @@ public class Tile : MonoBehaviour
 	{
 		// Z = -90 puts the sign in front of the tile's own sprites.
 		Vector3 spawnpos = new Vector3(this.transform.localPosition.x, this.transform.localPosition.y, -90f);
-		GameObject g = (GameObject)Instantiate(GridBuilder.instance.fightSign, spawnpos, Quaternion.identity); // spawn in the fight icon
+		GameObject g = Instantiate(GridBuilder.instance.fightSign, spawnpos, Quaternion.identity); // spawn in the fight icon
 		g.name = "FightSign";
 		// The sign is parented and named "FightSign" so that RemoveFightSign can find it by that
 		// name.
@@ -757,7 +757,7 @@ public class Tile : MonoBehaviour
 		{
 			// Recreates the icon under Shade, where RemoveShade and ResetAfterWinter expect it to
 			// be.
-			var scoutSprite = Instantiate (GridBuilder.instance.scoutIcons[0]) as GameObject;
+			var scoutSprite = Instantiate (GridBuilder.instance.scoutIcons[0]);
 			scoutSprite.transform.parent = this.transform.FindChild ("Shade");
 			scoutSprite.transform.localPosition = new Vector3(0, 0, -0.1f);
 		}
