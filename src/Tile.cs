@@ -435,23 +435,23 @@ public class Tile : MonoBehaviour
 	{
 		// Z = -90 puts the sign in front of the tile's own sprites.
 		Vector3 spawnpos = new Vector3(this.transform.localPosition.x, this.transform.localPosition.y, -90f);
-		GameObject g = Instantiate(GridBuilder.instance.fightSign, spawnpos, Quaternion.identity); // spawn in the fight icon
-		g.name = "FightSign";
+		GameObject sign = Instantiate(GridBuilder.instance.fightSign, spawnpos, Quaternion.identity); // spawn in the fight icon
+		sign.name = "FightSign";
 		// The sign is parented and named "FightSign" so that RemoveFightSign can find it by that
 		// name.
-		g.transform.parent = this.transform; // put it in the parent hierarchy
+		sign.transform.parent = this.transform; // put it in the parent hierarchy
 		// The local position is set again after parenting, so the sign sits at the tile centre
 		// whatever the world position was.
-		g.transform.localPosition = new Vector3(0, 0, -90f); // place the icon in front of the tile
+		sign.transform.localPosition = new Vector3(0, 0, -90f); // place the icon in front of the tile
 	}
 	
 	public void RemoveFightSign() // remove the fighting icon
 	{
 		// Does nothing if no sign exists, so it is safe to call more than once.
-		Transform fightbut = this.transform.FindChild("FightSign");
-		if(fightbut != null)
+		Transform fightSign = this.transform.FindChild("FightSign");
+		if(fightSign != null)
 		{
-			Destroy(fightbut.gameObject); // destroy the game object
+			Destroy(fightSign.gameObject); // destroy the game object
 		}
 	}
 	
