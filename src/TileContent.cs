@@ -54,10 +54,10 @@ public class TileContent
 	public TileContent()
 	{}
 		
-	public TileContent(string biomeName, int arg_biomeNr, TileState tile_State)
+	public TileContent(string biomeName, int biomeNumber, TileState state)
     {
-    	tileState = tile_State;
-    	biomeNr = arg_biomeNr;
+    	tileState = state;
+    	biomeNr = biomeNumber;
     	CreateEventFromTileType(biomeName);    	
     }
 
