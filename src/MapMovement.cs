@@ -21,7 +21,7 @@ public class MapMovement : MonoBehaviour {
     float duration = 4f;
     float startTime;
     bool killOnArrival;
-    bool newtime;
+    bool fadeOutStarted;
     /// <summary>
     /// Start is called on the frame when a script is enabled just before
     /// any of the Update methods is called the first time.
@@ -67,9 +67,9 @@ public class MapMovement : MonoBehaviour {
             }else if (dist < 50 && dist > 4 && killOnArrival) {
                 // The fade-out timer restarts once, on the first frame inside 50 units, so the
                 // fade-out always lasts the full duration.
-                if (!newtime) {
+                if (!fadeOutStarted) {
                     startTime = Time.time;
-                    newtime = true;
+                    fadeOutStarted = true;
                 }
                 
                 float t2 = (Time.time - startTime)/duration;
