@@ -81,7 +81,7 @@ public class MapMovement : MonoBehaviour {
         }
     }
 
-    public void SetUp(Transform _target, int direction, Transform aiNest = null, bool kill = false) {
+    public void SetUp(Transform _target, int index, Transform aiNest = null, bool kill = false) {
         target = _target;
 
         // This assignment writes back the same position.
@@ -96,7 +96,7 @@ public class MapMovement : MonoBehaviour {
         nest.position = new Vector3(nest.position.x,nest.position.y, target.position.z);
         // Even indices start toward the target and odd ones toward the nest, so a spawned group
         // alternates directions.
-        if (direction % 2 == 0) {
+        if (index % 2 == 0) {
             currentTarget = target;
         }
         else {
