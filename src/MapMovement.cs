@@ -33,7 +33,6 @@ public class MapMovement : MonoBehaviour {
     }
 
     void FixedUpdate() {
-        bool kill = true;
         // t runs from 0 at start to 1 after duration seconds; SmoothStep clamps, so alpha stays at
         // 1 afterwards (4 s fade-in with duration 4).
         float t = (Time.time - startTime) / duration;
@@ -74,7 +73,7 @@ public class MapMovement : MonoBehaviour {
                 
                 float t2 = (Time.time - startTime)/duration;
                 GetComponentInChildren<SpriteRenderer>().color = new Color(1f, 1f, 1f, Mathf.SmoothStep(maximum, minimum, t2));
-            }else if (dist < 5 && killOnArrival == kill) {
+            }else if (dist < 5 && killOnArrival) {
                 Destroy(gameObject);
             }
 
