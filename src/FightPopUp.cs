@@ -125,12 +125,10 @@ public class FightPopUp : MonoBehaviour
         int e = tile.EnemyDifficulty * tile.EnemyCount;//strength eff total
         int t = s + e;//strength of ants + enemies
 
-        int m = s;
-
         // Share of combined strength held by the player, from 0 to 1. Example: 50 against 50 gives
         // 0.5, which is Indecisive. When both strengths are 0 InverseLerp returns 0, so this
         // counts as Sure Defeat.
-        float v = Mathf.InverseLerp(0, t, m);
+        float v = Mathf.InverseLerp(0, t, s);
         attack_outcome.value = v;
 
         string text2 = "Expected loses: ";
