@@ -121,30 +121,30 @@ public class FightPopUp : MonoBehaviour
         Tile tile = MapLogic.instance.SelectedTile.GetComponent<Tile>();
         Debug.Log("Player: " + selectedAmountOfSoldiers * GameLogic.instance.soldierStrength + " Enemy: " + tile.EnemyDifficulty);
 
-        int s = selectedAmountOfSoldiers * GameLogic.instance.soldierStrength;//strength of ants
-        int e = tile.EnemyDifficulty * tile.EnemyCount;//strength eff total
-        int t = s + e;//strength of ants + enemies
+        int playerStrength = selectedAmountOfSoldiers * GameLogic.instance.soldierStrength;//strength of ants
+        int enemyStrength = tile.EnemyDifficulty * tile.EnemyCount;//strength eff total
+        int totalStrength = playerStrength + enemyStrength;//strength of ants + enemies
 
         // Share of combined strength held by the player, from 0 to 1. Example: 50 against 50 gives
         // 0.5, which is Indecisive. When both strengths are 0 InverseLerp returns 0, so this
         // counts as Sure Defeat.
-        float v = Mathf.InverseLerp(0, t, s);
-        attack_outcome.value = v;
+        float playerShare = Mathf.InverseLerp(0, totalStrength, playerStrength);
+        attack_outcome.value = playerShare;
 
         string text2 = "Expected loses: ";
-        if (v <= .38f)
+        if (playerShare <= .38f)
         {
             text2 = "<color=red>Sure Defeat</color>";
         }
-        else if (v > .38f && v <= .45f)
+        else if (playerShare > .38f && playerShare <= .45f)
         {
             text2 = "<color=red> Likely Defeat</color>";
         }
-        else if (v > .45f && v <= .52f)
+        else if (playerShare > .45f && playerShare <= .52f)
         {
             text2 = "<color=orange> Indecisive</color>";
         }
-        else if (v > .52f && v <= .59f)
+        else if (playerShare > .52f && playerShare <= .59f)
         {
             text2 = "<color=green>Likely Victory</color>";
         }
