@@ -131,26 +131,26 @@ public class FightPopUp : MonoBehaviour
         float playerShare = Mathf.InverseLerp(0, totalStrength, playerStrength);
         attack_outcome.value = playerShare;
 
-        string text2 = "Expected loses: ";
+        string outcomeText = "Expected loses: ";
         if (playerShare <= .38f)
         {
-            text2 = "<color=red>Sure Defeat</color>";
+            outcomeText = "<color=red>Sure Defeat</color>";
         }
         else if (playerShare > .38f && playerShare <= .45f)
         {
-            text2 = "<color=red> Likely Defeat</color>";
+            outcomeText = "<color=red> Likely Defeat</color>";
         }
         else if (playerShare > .45f && playerShare <= .52f)
         {
-            text2 = "<color=orange> Indecisive</color>";
+            outcomeText = "<color=orange> Indecisive</color>";
         }
         else if (playerShare > .52f && playerShare <= .59f)
         {
-            text2 = "<color=green>Likely Victory</color>";
+            outcomeText = "<color=green>Likely Victory</color>";
         }
         else {
-            text2 = "<color=green>Sure Victory</color>";
+            outcomeText = "<color=green>Sure Victory</color>";
         }
-        kill_textchanceOfWinning.text = text2;
+        kill_textchanceOfWinning.text = outcomeText;
     }
 }
