@@ -108,9 +108,8 @@ public class HarvestPopup : MonoBehaviour
 
     public void MinusWasPressed()
     {
-        string text = amountofWorkers.text;
         // Reads the shown value rather than the field; both are kept equal by every handler.
-        int amount = int.Parse(text);
+        int amount = int.Parse(amountofWorkers.text);
 
         selectedAmountOfWorkers = amount - 1;
         amountofWorkers.text = selectedAmountOfWorkers.ToString();
