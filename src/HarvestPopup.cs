@@ -177,8 +177,8 @@ public class HarvestPopup : MonoBehaviour
         tileComponent = null;
 
         // Rounds up: 25 units with 10 workers takes 3 turns.
-        foodAmount = Mathf.CeilToInt(((float)foodAmount) / (float)selectedAmountOfWorkers);
+        int turnsUntilDone = Mathf.CeilToInt(((float)foodAmount) / (float)selectedAmountOfWorkers);
 
-        textTurnsUntilDone.text = foodAmount.ToString();
+        textTurnsUntilDone.text = turnsUntilDone.ToString();
     }
 }
