@@ -65,8 +65,7 @@ public class ScoutPopUp : MonoBehaviour
 
     public void MinusWasPressed()
     {
-        int selectedAmountOfWorkersHelper = int.Parse(amountofWorkers.text);
-        selectedAmountOfWorkers = selectedAmountOfWorkersHelper - 1;
+        selectedAmountOfWorkers = int.Parse(amountofWorkers.text) - 1;
         amountofWorkers.text = selectedAmountOfWorkers.ToString();
         plusButton.interactable = true;
 
