@@ -125,7 +125,6 @@ public class CamControl : MonoBehaviour
         {
             position = new Vector3(-600, position.y, temp);
         }
-        Vector3 newPosition = new Vector3(position.x, position.y, temp);
-        transform.position = newPosition;
+        transform.position = new Vector3(position.x, position.y, temp);
     }
 }
