@@ -99,7 +99,7 @@ public class CamControl : MonoBehaviour
 
     private void LeftMouseDrag()
     {
-        float temp = transform.position.z;
+        float cameraZ = transform.position.z;
         // Giving both screen points the camera's z makes ScreenToWorldPoint project them at the
         // same depth, so their difference is a pure pan.
         current_position.z = hit_position.z = camera_position.z;
@@ -109,22 +109,22 @@ public class CamControl : MonoBehaviour
         Vector3 position = camera_position + direction;
         if (position.y < -1500)
         {
-            position = new Vector3(position.x, -1500, temp);
+            position = new Vector3(position.x, -1500, cameraZ);
         }
         if (position.y > 1400)
         {
-            position = new Vector3(position.x, 1400, temp);
+            position = new Vector3(position.x, 1400, cameraZ);
         }
 
         if (position.x > 4000)
         {
-            position = new Vector3(4000, position.y, temp);
+            position = new Vector3(4000, position.y, cameraZ);
         }
 
         if (position.x < -600)
         {
-            position = new Vector3(-600, position.y, temp);
+            position = new Vector3(-600, position.y, cameraZ);
         }
-        transform.position = new Vector3(position.x, position.y, temp);
+        transform.position = new Vector3(position.x, position.y, cameraZ);
     }
 }
