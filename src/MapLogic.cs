@@ -144,7 +144,7 @@ public class MapLogic : MonoBehaviour {
 	{
 		if (lockDownMap == false) {
 
-			GetValues (gameLink.GetValues());
+			ReadAntCounts (gameLink.GetValues());
 			guiGroup.SetActive (true);
 			lockDownMap = true;
 			buttonBackToNest.interactable = false;
@@ -178,7 +178,7 @@ public class MapLogic : MonoBehaviour {
 			guiHarvestGroup.SetActive (true);
 			lockDownMap = true;
 			clickedTile.transform.FindChild ("Border").GetComponent<SpriteRenderer> ().color = Color.red;
-			GetValues (gameLink.GetValues());
+			ReadAntCounts (gameLink.GetValues());
 
 			var findButton = guiHarvestGroup.transform.FindChild ("MapSendWorkerButton");
 			var button = findButton.transform.gameObject;
@@ -231,7 +231,7 @@ public class MapLogic : MonoBehaviour {
 					chanceOfWin.text = "Chance of capture";
 				}
 
-			GetValues (gameLink.GetValues());
+			ReadAntCounts (gameLink.GetValues());
 
 			var findButton = guiFightGroup.transform.FindChild ("MapSendSoldiersButton");
 			var button = findButton.transform.gameObject;
@@ -289,7 +289,7 @@ public class MapLogic : MonoBehaviour {
 			lockDownMap = true;
 			clickedTile.transform.FindChild ("Border").GetComponent<SpriteRenderer> ().color = Color.red;
 
-			GetValues (gameLink.GetValues());
+			ReadAntCounts (gameLink.GetValues());
 		}
 	}
 
@@ -302,7 +302,7 @@ public class MapLogic : MonoBehaviour {
 			lockDownMap = true;
 			clickedTile.transform.FindChild ("Border").GetComponent<SpriteRenderer> ().color = Color.red;
 
-			GetValues (gameLink.GetValues());
+			ReadAntCounts (gameLink.GetValues());
 		}
 	}
 	public void NestScoutClick(GameObject clickedTile)
@@ -313,7 +313,7 @@ public class MapLogic : MonoBehaviour {
 			guiScoutGroup.SetActive (true);
 			lockDownMap = true;
 
-			GetValues (gameLink.GetValues());
+			ReadAntCounts (gameLink.GetValues());
 
 			var findButton = guiScoutGroup.transform.FindChild ("MapSendWorkerButton");
 			var button = findButton.transform.gameObject;
@@ -946,7 +946,7 @@ public class MapLogic : MonoBehaviour {
 	/// Expects values[0] to be workers and values[1] to be soldiers, as GameLogic.GetValues returns
 	/// them.
 	/// </summary>
-	void GetValues(int[] values)
+	void ReadAntCounts(int[] values)
 	{
 		workers = values [0];
 		soldiers = values [1];
@@ -959,7 +959,7 @@ public class MapLogic : MonoBehaviour {
 	/// </summary>
 	public void WaitForInput(int decision)
 	{
-		GetValues (gameLink.GetValues ());
+		ReadAntCounts (gameLink.GetValues ());
 		// With no selected tile every popup is closed and the map is unlocked, so a stray button
 		// press cannot leave the map locked.
 		if (selectedTile == null) {
