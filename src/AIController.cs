@@ -866,7 +866,7 @@ public class AIController : MonoBehaviour
         return (cid != -1) ? antColors[cid] : Color.black;
     }
 
-    public AI GetAIColonyDescribtion(int activeId)
+    public AI GetAIColony(int activeId)
     {
 
         foreach (AI activeAI in ActiveAIs)

@@ -65,7 +65,7 @@ public class AIFightPopup : MonoBehaviour
     public void SetupMenu(Tile activetile)
     {
         currentTile = activetile;
-        currentAI = AIController.instance.GetAIColonyDescribtion(currentTile.AiID);
+        currentAI = AIController.instance.GetAIColony(currentTile.AiID);
         // Reset first so a missing colony leaves all three at zero rather than keeping the
         // previous tile's numbers.
         aiSoldiers = aiWorkers = aiStrength = 0;

@@ -62,7 +62,7 @@ public class AINestPopUp : MonoBehaviour
         currentAI = null;
         // Worker tiles carry the colony id; when that finds nothing the colony is looked up by the
         // tile's name as a queen.
-        currentAI = AIController.instance.GetAIColonyDescribtion(currentTile.AiID); // for worker ants
+        currentAI = AIController.instance.GetAIColony(currentTile.AiID); // for worker ants
 
         if (currentAI == null)
         {

@@ -17,7 +17,7 @@ public class LiveFightPopUp : MonoBehaviour
         currentNestPopUp = nestPopUp;
         gameObject.SetActive(true);
 
-        AI ai = AIController.instance.GetAIColonyDescribtion(tile.AiID);
+        AI ai = AIController.instance.GetAIColony(tile.AiID);
         if (ai == null && nestPopUp != null)
         {
             ai = AIController.instance.FindAIByTile(tile.name);

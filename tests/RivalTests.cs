@@ -100,7 +100,7 @@ public class RivalTests
         Play play = Game(1, 40).NextTurns(1);
         GameLogic.instance.soldierStrength = 1000;
         Tile site = Site();
-        AI ai = AIController.instance.GetAIColonyDescribtion(site.AiID);
+        AI ai = AIController.instance.GetAIColony(site.AiID);
         int rivalWorkers = ai.TotalWorkers;
         play.Do("click ToMap").Click(site).Do("click AIAttack", "click AIKillPlus", "click AIKillPlus", "click AIKillMinus");
         Assert.Equal("10", play.Text("AIKillAmount"));
@@ -128,7 +128,7 @@ public class RivalTests
     {
         Play play = Game(3, 30).NextTurns(1);
         Tile site = Site();
-        AI ai = AIController.instance.GetAIColonyDescribtion(site.AiID);
+        AI ai = AIController.instance.GetAIColony(site.AiID);
         int idle = ai.WorkerAnts, onSite = site.AIWorkersOnTile;
         play.Do("click ToMap").Click(site).Do("click AIScare");
         Assert.Equal((onSite / 5).ToString(), play.Text("ScareSoldiers"));
@@ -154,7 +154,7 @@ public class RivalTests
 
         // A site whose colony is gone can still be attacked.
         Tile orphan = Site();
-        AIController.instance.ActiveAIs.Remove(AIController.instance.GetAIColonyDescribtion(orphan.AiID));
+        AIController.instance.ActiveAIs.Remove(AIController.instance.GetAIColony(orphan.AiID));
         int soldiers = GameLogic.instance.SoldierAnts;
         play.Click(orphan).Do("click AIAttack", "click AIKillSend");
         Assert.Equal(5, orphan.SoldiersOnTile);
