@@ -257,7 +257,7 @@ public class AI
         get { return antType; }
         set { antType = value; }
     }
-    public int EnlsavedTimer
+    public int EnslavedTimer
     {
         get { return enslavedTimer; }
         set { enslavedTimer = value; }

@@ -312,14 +312,14 @@ public class AIController : MonoBehaviour
                     // the colony is not enslaved.
                     if ((k.CHD < (k.TotalWorkers * 3 + k.TotalSoldiers)))//if food is not enough
                     {
-                        if (Harvest(k) > maxDistanceForSoldiers && k.EnlsavedTimer == 0)//harvest food
+                        if (Harvest(k) > maxDistanceForSoldiers && k.EnslavedTimer == 0)//harvest food
                         {
                             Fight(k);
                         }
                     }
                     else if (k.Prot < 300)//if Prot is less than 300
                     {
-                        if (Harvest(k, false) > maxDistanceForSoldiers && k.EnlsavedTimer == 0)//harvest food
+                        if (Harvest(k, false) > maxDistanceForSoldiers && k.EnslavedTimer == 0)//harvest food
                         {
                         }
                     }
@@ -332,7 +332,7 @@ public class AIController : MonoBehaviour
             {
                 toBeKilledAIs.Add(k);
             }
-            else if (k.EnlsavedTimer >= 1)
+            else if (k.EnslavedTimer >= 1)
             {
                 // An enslaved colony hands a fifth of this turn's harvest to the player, using
                 // integer division. The collectors are cut to a fifth and then reset below, so
@@ -352,10 +352,10 @@ public class AIController : MonoBehaviour
 
                 // The enslaved timer counts down to 1. After that, each turn has a 10% chance to
                 // break free, which sets it to 0 and allows the colony to fight again.
-                if (k.EnlsavedTimer > 1)
-                    k.EnlsavedTimer--;
+                if (k.EnslavedTimer > 1)
+                    k.EnslavedTimer--;
                 else if (BreakFreeFromBeingEnslaved())
-                    k.EnlsavedTimer = 0;
+                    k.EnslavedTimer = 0;
             }
 
             k.HatchAnts();

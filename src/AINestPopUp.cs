@@ -148,7 +148,7 @@ public class AINestPopUp : MonoBehaviour
         }
 
         // An enslaved colony shows its income panel instead of the main panel.
-        if (currentAI.EnlsavedTimer > 0)
+        if (currentAI.EnslavedTimer > 0)
         {
             mainPanel.SetActive(false);
             SetupEnslavedInfo();
@@ -230,7 +230,7 @@ public class AINestPopUp : MonoBehaviour
     public void Enslave()
     {
         //enslave ai
-        currentAI.EnlsavedTimer = 12;
+        currentAI.EnslavedTimer = 12;
         currentAI.PerturnCHDCollector = currentAI.PerturnProtCollector = 0;
         enslave.interactable = false;
         //wait till next action can be taken

@@ -1148,7 +1148,7 @@ public class MapLogic : MonoBehaviour {
 		{
 			// Colonies that are enslaved or are drone colonies have their nest revealed again
 			// after the reset.
-			if(ai.EnlsavedTimer >= 1 || ai.isDroneColony)
+			if(ai.EnslavedTimer >= 1 || ai.isDroneColony)
 			{
 				ai.aiNest.GetComponent<Tile>().DiscoverTile(1);
 			}

@@ -192,7 +192,7 @@ public class RivalTests
             .Where(t => t.AiID == ai.id && t.AIHarvest && t.TileContentCarbon > 0).Sum(t => System.Math.Min(t.TileContentCarbon, t.AIWorkersOnTile));
         play.NextTurns(1);
         Assert.Equal(harvest / 5, ai.PerTurnCHDIncome);
-        Assert.Equal(11, ai.EnlsavedTimer);
+        Assert.Equal(11, ai.EnslavedTimer);
         play.Click(nest);
         Assert.Equal((harvest / 5).ToString(), play.Text("NestCHDIncome"));
 
