@@ -830,7 +830,7 @@ public class AIController : MonoBehaviour
 
     }
 
-    public GameObject SpawnAnts(int aiid)
+    public GameObject GetAINest(int aiid)
     {
         foreach (AI activeAI in ActiveAIs)
         {

@@ -174,12 +174,12 @@ public class Tile : MonoBehaviour
 			{
 				// When the colony has nothing to spawn yet, the tile is queued on AIController so
 				// its ants can be spawned once something is available.
-				if(AIController.instance.SpawnAnts(AiID) == null) // if the colony has nothing in its army to spawn... add it to the queue after its spawned in
+				if(AIController.instance.GetAINest(AiID) == null) // if the colony has nothing in its army to spawn... add it to the queue after its spawned in
 				{
 					AIController.instance.tilestospawnants.Add(this.gameObject);
 				}
 				else // if there is something... grab it
-					this.gameObject.GetComponent<MapSpawner>().SpawnHarvestAnts(AIController.instance.GetAntType(AiID), AIController.instance.SpawnAnts(AiID));
+					this.gameObject.GetComponent<MapSpawner>().SpawnHarvestAnts(AIController.instance.GetAntType(AiID), AIController.instance.GetAINest(AiID));
 			}
 			else if (value <= 0) // if there aren't enough ants (or it negative, which it shouldnt be) remove what you spawned and remove whats spawned
 			{
