@@ -2107,7 +2107,7 @@ NM_repair != true && NM_expand != true)
     }
 
 
-    public int[] GetValues()
+    public int[] GetAntCounts()
     {
         return new int[] { workerAnts, soldierAnts };
     }

@@ -144,7 +144,7 @@ public class MapLogic : MonoBehaviour {
 	{
 		if (lockDownMap == false) {
 
-			ReadAntCounts (gameLink.GetValues());
+			ReadAntCounts (gameLink.GetAntCounts());
 			guiGroup.SetActive (true);
 			lockDownMap = true;
 			buttonBackToNest.interactable = false;
@@ -178,7 +178,7 @@ public class MapLogic : MonoBehaviour {
 			guiHarvestGroup.SetActive (true);
 			lockDownMap = true;
 			clickedTile.transform.FindChild ("Border").GetComponent<SpriteRenderer> ().color = Color.red;
-			ReadAntCounts (gameLink.GetValues());
+			ReadAntCounts (gameLink.GetAntCounts());
 
 			var findButton = guiHarvestGroup.transform.FindChild ("MapSendWorkerButton");
 			var button = findButton.transform.gameObject;
@@ -231,7 +231,7 @@ public class MapLogic : MonoBehaviour {
 					chanceOfWin.text = "Chance of capture";
 				}
 
-			ReadAntCounts (gameLink.GetValues());
+			ReadAntCounts (gameLink.GetAntCounts());
 
 			var findButton = guiFightGroup.transform.FindChild ("MapSendSoldiersButton");
 			var button = findButton.transform.gameObject;
@@ -289,7 +289,7 @@ public class MapLogic : MonoBehaviour {
 			lockDownMap = true;
 			clickedTile.transform.FindChild ("Border").GetComponent<SpriteRenderer> ().color = Color.red;
 
-			ReadAntCounts (gameLink.GetValues());
+			ReadAntCounts (gameLink.GetAntCounts());
 		}
 	}
 
@@ -302,7 +302,7 @@ public class MapLogic : MonoBehaviour {
 			lockDownMap = true;
 			clickedTile.transform.FindChild ("Border").GetComponent<SpriteRenderer> ().color = Color.red;
 
-			ReadAntCounts (gameLink.GetValues());
+			ReadAntCounts (gameLink.GetAntCounts());
 		}
 	}
 	public void NestScoutClick(GameObject clickedTile)
@@ -313,7 +313,7 @@ public class MapLogic : MonoBehaviour {
 			guiScoutGroup.SetActive (true);
 			lockDownMap = true;
 
-			ReadAntCounts (gameLink.GetValues());
+			ReadAntCounts (gameLink.GetAntCounts());
 
 			var findButton = guiScoutGroup.transform.FindChild ("MapSendWorkerButton");
 			var button = findButton.transform.gameObject;
@@ -943,7 +943,7 @@ public class MapLogic : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Expects values[0] to be workers and values[1] to be soldiers, as GameLogic.GetValues returns
+	/// Expects values[0] to be workers and values[1] to be soldiers, as GameLogic.GetAntCounts returns
 	/// them.
 	/// </summary>
 	void ReadAntCounts(int[] values)
@@ -959,7 +959,7 @@ public class MapLogic : MonoBehaviour {
 	/// </summary>
 	public void WaitForInput(int decision)
 	{
-		ReadAntCounts (gameLink.GetValues ());
+		ReadAntCounts (gameLink.GetAntCounts());
 		// With no selected tile every popup is closed and the map is unlocked, so a stray button
 		// press cannot leave the map locked.
 		if (selectedTile == null) {
