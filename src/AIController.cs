@@ -393,7 +393,7 @@ public class AIController : MonoBehaviour
             Tile tile = k.GetComponent<Tile>();
             if (tile.TileHasAIAnts == true || tile.AIWorkersOnTile > 0 || tile.AISoldiersOnTile > 0)
             {
-                string temp = string.Empty;
+                string tileText = string.Empty;
                 if (tile.AIHarvest == true)
                 {
                     if (tile.tileState != TileState.Fighting && tile.tileState != TileState.Capturing && tile.SoldiersOnTile == 0)
@@ -425,9 +425,9 @@ public class AIController : MonoBehaviour
                                     instance.Receiver(tile.AiID, "worker", tile.AIWorkersOnTile);
                                     tile.RemoveAI();
 
-                                    temp = "Empty";
+                                    tileText = "Empty";
 
-                                    tile.ShowTileText(temp);
+                                    tile.ShowTileText(tileText);
                                     if (tile.tileState == TileState.HasEnemy)
                                     {
                                         tile.tileState = TileState.Depleted;
@@ -456,12 +456,12 @@ public class AIController : MonoBehaviour
                                     //Add harvesting ants back to aistate pool
                                     instance.Receiver(tile.AiID, "worker", tile.AIWorkersOnTile);
                                     tile.RemoveAI();
-                                    temp = "Empty";
+                                    tileText = "Empty";
                                     if (tile.tileState == TileState.HasEnemy)
                                     {
                                         tile.tileState = TileState.Depleted;
                                     }
-                                    tile.ShowTileText(temp);
+                                    tile.ShowTileText(tileText);
                                 }
                             }
                         }
@@ -510,8 +510,8 @@ public class AIController : MonoBehaviour
                         {
                             tile.tileState = TileState.HasFood;
                         }
-                        temp = "Contains:";
-                        tile.ChangeTileText(temp, 1);
+                        tileText = "Contains:";
+                        tile.ChangeTileText(tileText, 1);
 
                         tile.TileHasAIAnts = false;
                     }
@@ -539,8 +539,8 @@ public class AIController : MonoBehaviour
                     instance.Receiver(tile.AiID, "soldier", tile.AISoldiersOnTile);
                     tile.AISoldiersOnTile = 0;
                     tile.AiID = 0;
-                    temp = "Contains:";
-                    tile.ChangeTileText(temp, 1);
+                    tileText = "Contains:";
+                    tile.ChangeTileText(tileText, 1);
 
                     tile.TileHasAIAnts = false;
                     tile.EnableAntSprite("Undo");
